@@ -1,0 +1,9 @@
+namespace QrRendering
+{
+    /// <summary>
+    /// This class has no members and keeps no state.
+    /// </summary>
+    internal class QrCodeRenderer
+    {
+    }
+}
