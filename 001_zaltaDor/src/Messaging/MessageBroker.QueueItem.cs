@@ -1,0 +1,5 @@
+namespace Messaging {
+    internal partial class MessageBroker {
+        public delegate void QueueItem();
+    }
+}
