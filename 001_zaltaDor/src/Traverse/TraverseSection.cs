@@ -30,9 +30,16 @@ public TraverseSection() { }
 [MethodImpl(MethodImplOptions.NoInlining)]
 public void addPoint(double x, double y, double z, double th, double czh) { listP.Add(new Point(x, y, z, th, czh)); }
 [MethodImpl(MethodImplOptions.NoInlining)]
-public double GetMajorTotal() { return 0; }
+public double GetMajorTotal() {
+MajorTotal = 0;
+for (int i = 1; i < listP.Count; i++) {
+double dx = listP[i].X - listP[i - 1].X, dy = listP[i].Y - listP[i - 1].Y, dz = listP[i].Z - listP[i - 1].Z;
+MajorTotal += System.Math.Sqrt(dx * dx + dy * dy + dz * dz);
+}
+return MajorTotal;
+}
 [MethodImpl(MethodImplOptions.NoInlining)]
-public double GetMajorWeight() { return 0; }
+public double GetMajorWeight() { MajorWeight = 1 / GetMajorTotal(); return MajorWeight; }
 }
 
 public class Point {
