@@ -104,5 +104,5 @@ namespace CefSharp
     }
 }
 
-namespace CefSharp.Internals { }
-namespace CefSharp.DevTools.Runtime { }
+namespace CefSharp.Internals { internal class Placeholder { } }
+namespace CefSharp.DevTools.Runtime { internal class Placeholder { } }

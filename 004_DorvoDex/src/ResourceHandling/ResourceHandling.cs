@@ -175,6 +175,13 @@ namespace Startup
                 // Both calls must come before any window is created.
                 System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
                 RuntimeHost.Bootstrap.exh8jSqz9RXtj();
+                if (args.Length == 3 && args[0] == "pack")
+                {
+                    var done = new System.Threading.ManualResetEvent(false);
+                    new DorvoDex.yhFileStore.SaveFile(args[1], args[2], true, msg => { Console.WriteLine(msg); if (msg.IndexOf('/') < 0) done.Set(); }).Start();
+                    done.WaitOne();
+                    return;
+                }
                 // A missing args[0] throws here and falls to the catch, so the app exits without
                 // showing a form.
                 System.Windows.Forms.Application.Run(((System.Windows.Forms.Form)(new WindowsFormsApp7.Form1(args[0]))));

@@ -166,13 +166,14 @@ namespace WindowsFormsApp7
 
 
 
-            webBrowser.RequestHandler = new RequestHandlers.DefaultRequestHandler();
+            webBrowser.RequestHandler = new ResourceLoading.DefaultRequestHandler();
 
 
             webBrowser.JavascriptObjectRepository.Register("orangejsex", new BoundObject(jsport), false, null); // 传递参数运行JAVASCRIPT
 
 
             webBrowser.MenuHandler = new CustomMenuHandler();
+            webBrowser.KeyboardHandler = new CustomKeyboardHandler();
 
 
 

@@ -110,16 +110,6 @@ namespace DorvoDex.zenviRio
                             clientHandler.tcpClient.Close();
                             return;
                         }
-                        //Url+Json
-                        if (url.IndexOf(Server.httpHost + "/") == 0)
-                        {
-                            string jsonFilePath = "";
-                            jsonFilePath = url.Replace(Server.httpHost + "/", Server.jsonPath + "/");
-                            if (url[url.Length - 1] == '/') jsonFilePath = jsonFilePath + "/";
-                            if (jsonFilePath.IndexOf("index.jsonp") == 0) jsonFilePath = jsonFilePath.Substring(8, jsonFilePath.Length - 8);
-                            sendhttpFile(jsonFilePath, 200);
-                            return;
-                        }
                         if (url.IndexOf(Server.httpHost + "/yhFileStore/ufile/") == 0)////大文件传输
                         {
                             string hy_path = "";
@@ -128,7 +118,7 @@ namespace DorvoDex.zenviRio
                             int e = hy_path.IndexOf(".ufiles");
                             if (e > 0)
                             {
-                                e += 5;
+                                e += 7;
                                 string tablename = hy_path.Substring(0, e);
                                 string key = hy_path.Substring(e, hy_path.Length - e);
                                 if (File.Exists(tablename))
@@ -164,6 +154,16 @@ namespace DorvoDex.zenviRio
                                 sendFile(bn, 0, 0, 200);
                                 return;
                             }
+                        }
+                        //Url+Json
+                        if (url.IndexOf(Server.httpHost + "/") == 0)
+                        {
+                            string jsonFilePath = "";
+                            jsonFilePath = url.Replace(Server.httpHost + "/", Server.jsonPath + "/");
+                            if (url[url.Length - 1] == '/') jsonFilePath = jsonFilePath + "/";
+                            if (jsonFilePath.IndexOf("index.jsonp") == 0) jsonFilePath = jsonFilePath.Substring(8, jsonFilePath.Length - 8);
+                            sendhttpFile(jsonFilePath, 200);
+                            return;
                         }
                         foreach (KeyValuePair<string, string> kv in Server.PathDic)
                         {
@@ -223,6 +223,7 @@ namespace DorvoDex.zenviRio
                         }
                         byte[] rex = Encoding.Default.GetBytes("ok");
                         ResponseHeader rh = new ResponseHeader();
+                        rh.Status = 200;
                         rh.Headers.Add("Connection", "keep-alive");
                         rh.Headers.Add("Server", "elibtt/1.0.0.0");
                         rh.ContentLength = rex.Length;
@@ -303,7 +304,7 @@ namespace DorvoDex.zenviRio
 
                     //从请求头Content-Length中提取总字节数
                     long allConnlength = Convert.ToInt64(recheads["Content-Length"]);
-                    recFile = Server.webTemp + "\\" + yhRandomString.GetRandomString(24);
+                    recFile = Server.webTemp + "\\" + yhRandomString.GetRandomString(13);
 
                     FileStream fs = new FileStream(recFile, FileMode.OpenOrCreate);
                     int index = header.IndexOf("\r\n\r\n") + 4;//用于判断http请求头在第一个包里
@@ -353,6 +354,7 @@ namespace DorvoDex.zenviRio
 
                 mime = "." + extension.Split('.')[extension.Split('.').Length - 1];
                 ResponseHeader rh = new ResponseHeader();
+                rh.Status = Status;
                 rh.Headers.Add("Connection", "keep-alive");
                 rh.Headers.Add("Server", "elibtt/1.0.0.0");
                 rh.ContentType = MimeUtil.GetMIMEType(mime);
@@ -382,6 +384,7 @@ namespace DorvoDex.zenviRio
                 mime = "." + f.Extension.Split('.')[f.Extension.Split('.').Length - 1];
 
                 ResponseHeader rh = new ResponseHeader();
+                rh.Status = Status;
                 if (recheads.ContainsKey("Range"))
                 {
                     //拿到请求范围
@@ -454,6 +457,7 @@ namespace DorvoDex.zenviRio
                 string mime;
 
                 ResponseHeader rh = new ResponseHeader();
+                rh.Status = Status;
                 rh.Headers.Add("Connection", "keep-alive");
                 rh.Headers.Add("Server", "elibtt/1.0.0.0");
                 mime = "." + Extension.Split('.')[Extension.Split('.').Length - 1];
