@@ -59,7 +59,7 @@ namespace RenraNiaTools
 		[CommandMethod("dxl")]
 		public void DelXLine(){
 			CoordConvert.GSCoordConvertionClass_2000 gs =new CoordConvert.GSCoordConvertionClass_2000(); 
-				gs.L0=111;
+				gs.OriginLongitude=111;
 				int cs=0;
 				int zb=0;
 				string d="";
@@ -210,7 +210,7 @@ namespace RenraNiaTools
         }
 		public void getPL(string fs,decimal l0){
 			CoordConvert.GSCoordConvertionClass_2000 gs =new CoordConvert.GSCoordConvertionClass_2000(); 
-			gs.L0=l0;
+			gs.OriginLongitude=l0;
 			int cs=0;
 			int zb=0;
 			string d="";
