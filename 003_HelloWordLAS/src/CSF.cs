@@ -67,12 +67,10 @@ namespace HelloWordLAS
             for (int i = 0; i < points.Count; i++)
             {
                 Point point = points[i];
-                if (point.IsCorePoint)
+                if (point.IsCorePoint && point.ClusterId == -1)
                 {
                     // The cluster id is the core point's index, so ids are not consecutive. A core
-                    // point already reached from an earlier cluster is reassigned to this index,
-                    // and so are its neighbours' descendants only when their ClusterId is still
-                    // -1.
+                    // point already reached from an earlier cluster keeps that cluster.
                     ExpandCluster(point, i);
                 }
             }
