@@ -112,9 +112,10 @@ namespace HttpServer
                 };
                 //error 500
             }
-            // The header is written after the try/catch, so either the success header or the error
-            // header set above is sent before the connection closes.
+            // The header and body are written after the try/catch, so either the success answer or
+            // the error header set above is sent before the connection closes.
             writer.Write(responseHeader.PrintResponseHeader());
+            writer.Write(responseHeader.Body);
             writer.Flush();
 
             client.Close();

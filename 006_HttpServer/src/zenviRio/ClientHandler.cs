@@ -34,6 +34,9 @@ namespace zenviRio
         static ClientHandler()
         {
             ClientHandler.yhlk = new object();
+            MIME_PLAINTEXT = "text/plain";
+            MIME_HTML = "text/html";
+            MIME_DEFAULT_BINARY = "application/octet-stream";
             ClientHandler.Engine = new VsaEngine();
         }
 
@@ -505,6 +508,7 @@ namespace zenviRio
                         {
                             continue;
                         }
+                        FilePath_ = fi.FullName;
                     }
                     else
                     {

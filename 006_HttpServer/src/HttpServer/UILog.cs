@@ -1,0 +1,7 @@
+namespace HttpServer
+{
+    public partial class UILog
+    {
+        public delegate void MessageHandler(string msg);
+    }
+}
