@@ -37,6 +37,7 @@ using System.IO.Compression;
 
 using System.Xml.Linq; // 引入命名空间
 using PICsx;
+using selsaNia;
 using zaltaDor.Properties;
 
 using EncodingFixer;

@@ -64,6 +64,7 @@ namespace zaltaDor {
                     bt.Tag = yD["info"].ToString();
                     //判断是否存在下拉配置
                     if (yD["cn"] != null) {
+                        pbt.Padding = new Padding(0, 50, 0, 0);
                         bt.Cursor = Cursors.Hand;
                         // cz must have at least cn entries, or the indexing below fails.
                         var cn = int.Parse(yD["cn"].ToString());

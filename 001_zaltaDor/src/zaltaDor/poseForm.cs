@@ -10,6 +10,7 @@ using ClosedXML.Excel;
 using yhMath01;
 using CefSharp.WinForms;
 using zaltaDor.TOOL.z1;
+using selsaNia;
 namespace zaltaDor
 {
     public partial class poseForm : Form

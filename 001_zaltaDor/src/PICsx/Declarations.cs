@@ -1,0 +1,4 @@
+namespace PICsx
+{
+    public class zpscForm { }
+}

@@ -1,0 +1,4 @@
+namespace Pic2Model
+{
+    public class Pic2ModelForm1 { }
+}

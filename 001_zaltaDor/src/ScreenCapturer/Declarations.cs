@@ -1,0 +1,4 @@
+namespace ScreenCapturer
+{
+    public class Form1 { }
+}

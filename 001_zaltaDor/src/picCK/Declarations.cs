@@ -1,0 +1,4 @@
+namespace picCK
+{
+    public class PICPick { }
+}

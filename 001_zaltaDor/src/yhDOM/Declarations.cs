@@ -1,0 +1,5 @@
+namespace yhDOM
+{
+    public class LAS2Tile { }
+    public class DOM2Tile { }
+}

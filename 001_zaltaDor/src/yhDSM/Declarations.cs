@@ -1,0 +1,4 @@
+namespace yhDSM
+{
+    public class DSM2Tile { }
+}

@@ -1,0 +1,4 @@
+namespace yhOSGB4
+{
+    public class OSGB2Tile { }
+}

@@ -1,0 +1,12 @@
+namespace yhZC
+{
+    public class yhZC
+    {
+        public string key;
+
+        public yhZC(string key)
+        {
+            this.key = key;
+        }
+    }
+}
