@@ -8,7 +8,7 @@ namespace OSGeo.OSR
     {
         internal readonly IntPtr Handle;
 
-        public SpatialReference(string wkt) : this(Native.OSRNewSpatialReference(wkt ?? ""))
+        public SpatialReference(string wkt) : this(Native.OSRNewSpatialReference(wkt))
         {
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace GIS.ALRIREN.QUANERO.SHP.DBF
 {
@@ -148,6 +149,20 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
             get { return columnType; }
         }
 
+        public DbfColumnType Type
+        {
+            get { return columnType; }
+            set { columnType = value; }
+        }
+
+        /// <summary>
+        ///     Start of the column in the row, after the deletion marker.
+        /// </summary>
+        public int Offset
+        {
+            get { return ColumnOffset; }
+        }
+
         /// <summary>
         ///     Gets the ASCII value of the column type character.
         /// </summary>
@@ -216,7 +231,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
                 return DbfColumn.DbfColumnType.Character;
             }
 
-            var withBlock = Type.GetTypeCode(type);
+            var withBlock = System.Type.GetTypeCode(type);
             // Only these five types give Number. Int16, Int64, unsigned types and Char fall to
             // Character, and Memo, Binary and Integer are never returned.
             switch (withBlock)
@@ -309,6 +324,45 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
             // 0. The name is already within 11 characters, so the setter keeps it unchanged.
             var newCol = new DbfColumn(Name, ColumnType, Length, DecimalCount, DataAddress);
             return newCol;
+        }
+
+        /// <summary>
+        ///     Decodes this column from the record's row; dates come back as DateTime text.
+        /// </summary>
+        public string ColumnToString(byte b, DbfRecord rec, int rowStart, int colIndex)
+        {
+            string value = rec.RecordEncoding.GetString(rec.Row, rowStart + Offset, length).Trim(' ', '\0');
+            DateTime date;
+            if (columnType == DbfColumnType.Date && DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                return date.ToString();
+            return value;
+        }
+
+        /// <summary>
+        ///     Encodes a value into the record's row. Too long a value throws
+        ///     DbfDataTruncateException unless the record allows cutting it.
+        /// </summary>
+        public void StringToColumn(string value, DbfRecord rec, int rowStart, int colIndex)
+        {
+            value = (value ?? string.Empty).Trim();
+            bool allowCut = rec.AllowStringTurncate;
+            if (columnType == DbfColumnType.Number)
+            {
+                allowCut = value.Contains(".") ? rec.AllowDecimalTruncate : rec.AllowIntegerTruncate;
+                if (value.Length > length && allowCut)
+                    value = value.Substring(0, length);
+                value = value.PadLeft(length);
+            }
+            else if (columnType == DbfColumnType.Date && value.Length > 0)
+                value = Convert.ToDateTime(value).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
+            else if (columnType == DbfColumnType.Boolean && value.Length > 0)
+                value = "TtYy".IndexOf(value[0]) >= 0 ? "T" : "F";
+
+            byte[] bytes = rec.RecordEncoding.GetBytes(value);
+            if (bytes.Length > length && !allowCut)
+                throw new DbfDataTruncateException();
+            for (int i = 0; i < length; i++)
+                rec.Row[rowStart + Offset + i] = i < bytes.Length ? bytes[i] : (byte)' ';
         }
     }
 

@@ -1,6 +1,8 @@
 using System;
 using ProjNet.CoordinateSystems;
 using ProjNet.CoordinateSystems.Transformations;
+using ProjNet.IO.CoordinateSystems;
+using ICoordinateSystem = ProjNet.CoordinateSystems.CoordinateSystem;
 using System.IO;
 using GIS.ALRIREN.QUANERO.SHP.SHP;
 using GIS.ALRIREN.QUANERO.Common;
@@ -107,7 +109,6 @@ namespace GIS.ALRIREN.QUANERO.SHP.Util
                 // system takes effect at the next conversion.
                 ICoordinateTransformation trans = new CoordinateTransformationFactory().CreateFromCoordinateSystems(proCS, geoCS);
                 geoArry = trans.MathTransform.Transform(point);
-                trans.Dispose();
             }
 
 
@@ -138,7 +139,6 @@ namespace GIS.ALRIREN.QUANERO.SHP.Util
             {
                 ICoordinateTransformation trans = new CoordinateTransformationFactory().CreateFromCoordinateSystems(geoCS, proCS);
                 prjPoint = trans.MathTransform.Transform(point);
-                trans.Dispose();
             }
 
             return new EVPoint( prjPoint[0]  , prjPoint[1]); 
