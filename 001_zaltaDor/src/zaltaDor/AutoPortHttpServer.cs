@@ -87,7 +87,7 @@ namespace zaltaDor
                     return true;
                 }
             }
-            catch (HttpListenerException)
+            catch (Exception e) when (e is HttpListenerException || e is System.Net.Sockets.SocketException)
             {
                 return false;
             }
