@@ -44,7 +44,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.Tests
             dbf.Open(tmp["t.dbf"]);
             rec = new DbfRecord(dbf.Header);
             Assert.Equal(2u, dbf.Header.RecordCount);
-            Assert.Equal(DbfColumn.DbfColumnType.Date, dbf.Header["DAY"].ColumnType);
+            Assert.Equal(DbfColumn.GetDbaseType(typeof(DateTime)), dbf.Header["DAY"].ColumnType);
             Assert.True(dbf.Read(0, rec));
             Assert.Equal("北京", rec["name"]);
             Assert.Equal(new DateTime(1949, 10, 1), rec.GetDateValue(2));
