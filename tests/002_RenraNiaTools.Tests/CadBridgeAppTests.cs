@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using AcadHost;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using RenraNiaTools;
+using Xunit;
+
+// The plug-in is loaded and its commands run by the host stand-in, as the CAD program would.
+public class CadBridgeAppTests : IDisposable
+{
+    private readonly Host host = new Host(typeof(CadBridgeApp).Assembly.Location);
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "rnt" + Guid.NewGuid().ToString("N"));
+    private readonly string oldDirectory = Environment.CurrentDirectory;
+
+    public CadBridgeAppTests()
+    {
+        Directory.CreateDirectory(folder);
+        Environment.CurrentDirectory = folder;
+    }
+
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = oldDirectory;
+        Directory.Delete(folder, true);
+    }
+
+    // Types the lines, runs them to QUIT and returns what the host printed.
+    private string Type(string lines)
+    {
+        host.Document.SendStringToExecute(lines + "\nQUIT\n", false, false, false);
+        TextWriter old = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try { host.Run(); }
+        finally { Console.SetOut(old); }
+        return output.ToString();
+    }
+
+    private static int[] Ports(string output)
+    {
+        Match m = Regex.Match(output, @"(\d+),(\d+)");
+        return new[] { int.Parse(m.Groups[1].Value), int.Parse(m.Groups[2].Value) };
+    }
+
+    private static byte[] Ask(int port, string message)
+    {
+        for (int attempt = 0; ; attempt++)
+        {
+            try
+            {
+                using (TcpClient client = new TcpClient("127.0.0.1", port))
+                using (NetworkStream stream = client.GetStream())
+                {
+                    if (message != null) stream.Write(Encoding.UTF8.GetBytes(message), 0, Encoding.UTF8.GetByteCount(message));
+                    MemoryStream reply = new MemoryStream();
+                    stream.CopyTo(reply);
+                    return reply.ToArray();
+                }
+            }
+            catch (SocketException) when (attempt < 50) { Thread.Sleep(100); }
+        }
+    }
+
+    // Each drawing object as "Type (x,y)(x,y)…", in drawing order.
+    private List<string> Drawing()
+    {
+        List<string> list = new List<string>();
+        foreach (ObjectId id in host.Document.Editor.SelectAll().Value.GetObjectIds())
+        {
+            DBObject obj = host.Document.Database.TransactionManager.StartTransaction().GetObject(id, OpenMode.ForRead);
+            string line = obj.GetType().Name + " ";
+            Polyline pl = obj as Polyline;
+            if (pl != null) for (int i = 0; i < pl.NumberOfVertices; i++) line += pl.GetPoint2dAt(i);
+            list.Add(line.TrimEnd());
+        }
+        return list;
+    }
+
+    [Fact]
+    public void Yh_CursorService_RepliesLastMonitoredPointAndViewHeight()
+    {
+        string output = Type("yh\nCURSOR 5,5");
+        Assert.Equal("(5,5,0),100", Encoding.UTF8.GetString(Ask(Ports(output)[0], null)));
+    }
+
+    [Fact]
+    public void MessageService_AddsPolylineAndRunsOtherTextAsTyped()
+    {
+        int messagePort = Ports(Type("yh"))[1];
+        TextWriter old = Console.Out;
+        Console.SetOut(TextWriter.Null);
+        Thread loop = new Thread(host.Run);
+        loop.Start();
+        try
+        {
+            byte[] reply = Ask(messagePort, "yh_pline 0,0 10,0 10,10");
+            Assert.Equal(4096, reply.Length);
+            Assert.StartsWith("yh_pline 0,0 10,0 10,10\0", Encoding.UTF8.GetString(reply));
+            Ask(messagePort, "PLINE 1,1 2,2 \n");
+        }
+        finally
+        {
+            host.Document.Input.Add("QUIT");
+            Assert.True(loop.Join(10000));
+            Console.SetOut(old);
+        }
+        Assert.Equal(new[] { "Polyline (0,0)(10,0)(10,10)", "Polyline (1,1)(2,2)" }, Drawing());
+    }
+
+    [Fact]
+    public void Dxl_ErasesOnlyXlines()
+    {
+        Type("XLINE 0,0 1,1\nPLINE 0,0 5,5 \n2DPLINE 0,0 1,0 \nXLINE 2,2 3,5\nyh\ndxl");
+        Assert.Equal(new[] { "Polyline (0,0)(5,5)", "Polyline2d" }, Drawing());
+    }
+
+    [Fact]
+    public void Getl_ClosedPolylineRepeatsFirstVertexInLayerColourWhenByLayer()
+    {
+        Type("PLINE 0,0 10,0 10,10 C\nyh\ngetl\n111\n7.5\nALL");
+        Assert.Equal(new[] {
+            "0,0,7.5,0,1,255,255,255", "10,0,7.5,1,1,255,255,255", "10,10,7.5,2,1,255,255,255", "0,0,7.5,3,1,255,255,255", ""
+        }, File.ReadAllText(Path.Combine(folder, "1.txt")).Split(new[] { "\r\n" }, StringSplitOptions.None));
+    }
+
+    [Fact]
+    public void Getl_Polyline2dInOwnColourUsesEntityColour()
+    {
+        Type("2DPLINE 0,0 5,5 ");
+        ObjectId id = host.Document.Editor.SelectAll().Value.GetObjectIds()[0];
+        ((Entity)host.Document.Database.TransactionManager.StartTransaction().GetObject(id, OpenMode.ForWrite)).Color = Color.FromRgb(255, 0, 0);
+        Type("yh\ngetl\n111\n2\nALL");
+        Assert.Equal("0,0,2,0,1,255,0,0\r\n5,5,2,1,1,255,0,0\r\n", File.ReadAllText(Path.Combine(folder, "1.txt")));
+    }
+
+    [Fact]
+    public void Yhpl_SnapsWithinDefaultThenTypedTolerance()
+    {
+        Type("PLINE 0,0 10,0 10,10 \nPLINE 0.05,0.05 5,0.08 5,0.5 ");
+        Assert.Contains("(0.1)", Type("yhpl\n\n4\n5"));
+        Assert.Equal(new[] { "Polyline (0,0)(5,0)(10,0)(10,10)", "Polyline (0,0)(5,0)(5,0.5)" }, Drawing());
+        Type("yhpl\n1\n4\n5");
+        Assert.Equal(new[] { "Polyline (0,0)(5,0)(10,0)(10,10)", "Polyline (0,0)(5,0)(5,0)" }, Drawing());
+    }
+
+    [Fact]
+    public void GetPL_ExportsLBZOfEveryPolylineVertexWithCentralMeridian()
+    {
+        Type("PLINE 500000,3000000 520000,3010000 C");
+        CadBridgeApp app = new CadBridgeApp();
+        TextWriter old = Console.Out;
+        Console.SetOut(TextWriter.Null);
+        try { app.HelloWorld(); app.getPL(Path.Combine(folder, "bl.txt"), 111m); }
+        finally { Console.SetOut(old); }
+        CoordConvert.GSCoordConvertionClass_2000 gs = new CoordConvert.GSCoordConvertionClass_2000 { OriginLongitude = 111 };
+        double[] first = gs.GetBL(3000000m, 500000m), second = gs.GetBL(3010000m, 520000m);
+        Assert.Equal(111, first[1], 9);
+        Assert.Equal(new[] {
+            first[1] + "," + first[0] + ",0,0,1", second[1] + "," + second[0] + ",0,1,1", first[1] + "," + first[0] + ",0,2,1", ""
+        }, File.ReadAllText(Path.Combine(folder, "bl.txt")).Split(new[] { "\r\n" }, StringSplitOptions.None));
+    }
+}
