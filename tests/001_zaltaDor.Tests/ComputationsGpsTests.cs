@@ -19,9 +19,9 @@ namespace zaltaDor.Tests
         public void Gcj02ToGps84_InvertsWithinOneStepError()
         {
             PointLatLng back = ConvertGPS.gcj02_To_Gps84(ConvertGPS.gps84_To_Gcj02(Beijing));
-            // the offset (~500 m) is taken at the shifted point: a few decimetres remain
-            Assert.InRange(Math.Abs(back.Lat - Beijing.Lat), 0, 2e-5);
-            Assert.InRange(Math.Abs(back.Lng - Beijing.Lng), 0, 2e-5);
+            // the offset (~500 m) is taken at the shifted point: centimetres to decimetres remain
+            Assert.InRange(Math.Abs(back.Lat - Beijing.Lat), 0, 2e-6);
+            Assert.InRange(Math.Abs(back.Lng - Beijing.Lng), 0, 2e-6);
             Assert.True(Math.Abs(back.Lng - Beijing.Lng) > 1e-9);
         }
 
@@ -31,8 +31,8 @@ namespace zaltaDor.Tests
             PointLatLng bd = ConvertGPS.Gps84_To_bd09(Beijing);
             Assert.InRange(bd.Lng - Beijing.Lng, 0.0120, 0.0135);
             PointLatLng back = ConvertGPS.bd09_To_Gps84(bd);
-            Assert.InRange(Math.Abs(back.Lat - Beijing.Lat), 0, 3e-5);
-            Assert.InRange(Math.Abs(back.Lng - Beijing.Lng), 0, 3e-5);
+            Assert.InRange(Math.Abs(back.Lat - Beijing.Lat), 0, 3e-6);
+            Assert.InRange(Math.Abs(back.Lng - Beijing.Lng), 0, 3e-6);
         }
     }
 }

@@ -56,6 +56,7 @@ namespace zaltaDor.Tests
                 {
                     string root = "http://localhost:" + server.Port + "/";
                     Assert.Equal("pong", client.DownloadString(root + "ping"));
+                    client.Headers[HttpRequestHeader.ContentType] = "text/plain; charset=utf-8";
                     Assert.Equal("坐标", client.UploadString(root + "echo", "坐标"));
                     var missing = Assert.Throws<WebException>(() => client.DownloadString(root + "x"));
                     var resp = (HttpWebResponse)missing.Response;
