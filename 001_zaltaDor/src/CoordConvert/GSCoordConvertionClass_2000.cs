@@ -1,7 +1,7 @@
 namespace CoordConvert
 {
     /// <summary>
-    /// Conversion for the 2000 datum; adds no members to the base.
+    /// Conversion for the 2000 datum; its constructor sets the ellipsoid constants of the base.
     /// </summary>
     public class GSCoordConvertionClass_2000 : ProjectionConversion2, IProjectionConversion2
     {

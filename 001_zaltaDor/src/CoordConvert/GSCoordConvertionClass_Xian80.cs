@@ -1,7 +1,7 @@
 namespace CoordConvert
 {
     /// <summary>
-    /// Conversion for the Xian80 datum; adds no members to the base.
+    /// Conversion for the Xian80 datum; its constructor sets the ellipsoid constants of the base.
     /// </summary>
     public class GSCoordConvertionClass_Xian80 : ProjectionConversion2, IProjectionConversion2
     {

@@ -1,7 +1,7 @@
 namespace CoordConvert
 {
     /// <summary>
-    /// Conversion for the Xian84 datum; adds no members to the base.
+    /// Conversion for the Xian84 datum; its constructor sets the ellipsoid constants of the base.
     /// </summary>
     public class GSCoordConvertionClass_Xian84 : ProjectionConversion2, IProjectionConversion2
     {
