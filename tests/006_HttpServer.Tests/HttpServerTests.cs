@@ -162,10 +162,16 @@ public class HttpServerTests : IDisposable
         string fn = Path.Combine(dir, "box.jm");
         File.WriteAllBytes(fn, Pdf(true, out at, "a.txt", "hello", "b.html", "<p>b</p>"));
 
-        new HttpServer.HttpServer("./htdocs/").AddJMFile(fn);
+        HttpServer.HttpServer server = new HttpServer.HttpServer("./htdocs/");
+        server.AddJMFile(fn);
 
         Assert.Equal(new[] { "a.txt " + at[0] + " 5", "b.html " + at[1] + " 8" }, HttpServer.ClientHandler.jmList.Select(j => j.Path + " " + j.Start + " " + j.Len));
         Assert.Equal(fn, HttpServer.HttpServer.HOME_PATH);
+
+        server.AddJMPath("c.js", 3, 4, fn);
+        HttpServer.HttpServer.AddpathHP("maps", "id7", fn);
+        Assert.Equal("c.js 3 4 " + fn, HttpServer.ClientHandler.jmList.Select(j => j.Path + " " + j.Start + " " + j.Len + " " + j.FileName).Last());
+        Assert.Equal(new[] { "a.txt", "b.html", "c.js", "maps/id7" }, HttpServer.HttpServer.HOME_PATHList);
     }
 
     [Fact]

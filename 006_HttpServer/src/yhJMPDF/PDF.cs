@@ -33,7 +33,7 @@ namespace yhJMPDF
             {
                 string body = p.Body(start);
                 Match ef = Regex.Match(body, @"/EF\s*<<[^>]*?/F\s+(\d+)\s+\d+\s+R");
-                Match name = Regex.Match(body, @"/U?F\s*(\((?:\\.|[^\\)])*\)|<[0-9A-Fa-f\s]*>)");
+                Match name = Regex.Match(body, @"/U?F\s*(\((?:\\.|\([^()]*\)|[^\\()])*\)|<[0-9A-Fa-f\s]*>)");
                 if (!Regex.IsMatch(body, @"/Type\s*/Filespec\b") || !ef.Success || !name.Success || !objs.ContainsKey(ef.Groups[1].Value))
                     continue;
                 int so = objs[ef.Groups[1].Value];
