@@ -44,9 +44,22 @@ class Program
         web.Stop();
     }
 
+    // HttpServer.Start returns before its thread listens, so connecting is retried for a while.
     static string Ask(int port, string request)
     {
-        using (TcpClient client = new TcpClient("127.0.0.1", port))
+        TcpClient client = null;
+        for (int i = 0; client == null; i++)
+        {
+            try
+            {
+                client = new TcpClient("127.0.0.1", port);
+            }
+            catch (SocketException) when (i < 50)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+        }
+        using (client)
         {
             NetworkStream ns = client.GetStream();
             byte[] b = Encoding.ASCII.GetBytes(request);
