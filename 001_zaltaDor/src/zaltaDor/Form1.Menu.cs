@@ -8,9 +8,7 @@ namespace zaltaDor
 {
     public partial class Form1
     {
-        /// <summary>
-        /// CAD 插件发送消息的固定端口，自动端口服务器不占用它
-        /// </summary>
+        // CAD 插件发送消息的固定端口，自动端口服务器不占用它
         public static int ServerHandlerPort = 16086;
 
         public Form1()
