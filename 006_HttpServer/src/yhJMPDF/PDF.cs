@@ -37,8 +37,9 @@ namespace yhJMPDF
                 if (!Regex.IsMatch(body, @"/Type\s*/Filespec\b") || !ef.Success || !name.Success || !objs.ContainsKey(ef.Groups[1].Value))
                     continue;
                 int so = objs[ef.Groups[1].Value];
-                Match sm = Regex.Match(p.Body(so), @">>\s*stream\r?\n");
-                long len = long.Parse(Regex.Match(p.Body(so).Substring(0, sm.Index), @"/Length\s+(\d+)").Groups[1].Value);
+                string stream = p.Body(so);
+                Match sm = Regex.Match(stream, @">>\s*stream\r?\n");
+                long len = long.Parse(Regex.Match(stream.Substring(0, sm.Index), @"/Length\s+(\d+)").Groups[1].Value);
                 entries[so + sm.Index + sm.Length] = new KeyValuePair<string, long>(DecodeName(name.Groups[1].Value), len);
             }
             foreach (KeyValuePair<long, KeyValuePair<string, long>> e in entries)
