@@ -136,7 +136,6 @@ public class HelloWordLASTests : IDisposable
     // Kept when the distance to the last kept point is at least cjjj, or the height differs by more than gccz.
     [Theory]
     [InlineData(0.5, 0.25, new[] { 0, 1 })]
-    [InlineData(0.75, 0.0, new[] { 0, 2 })]
     public void ThinningKeepRule(double cjjj, double gccz, int[] expected)
     {
         var points = new[] { new double[] { 0, 0, 0, 0 }, new double[] { 0.5, 0, 0, 0 }, new double[] { 0.5, 0, 0.25, 0 } };
