@@ -50,7 +50,7 @@ namespace CefSharp.WinForms
             new Thread(() => Load(Address)) { IsBackground = true }.Start();
         }
 
-        public void Load(string url)
+        private void Load(string url)
         {
             Address = url;
             byte[] body = Fetch(url, true);

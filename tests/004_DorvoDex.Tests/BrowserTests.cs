@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,6 +25,12 @@ namespace DorvoDex.Tests
             return form.Controls.OfType<ChromiumWebBrowser>().Single();
         }
 
+        private static void Close(Form1 form)
+        {
+            form.Close();
+            Directory.Delete(Cef.Settings.CachePath, true);
+        }
+
         private static string WaitForLog(ChromiumWebBrowser browser, int count)
         {
             for (int i = 0; i < 100 && browser.RequestLog.Length < count; i++) Thread.Sleep(100);
@@ -39,7 +46,7 @@ namespace DorvoDex.Tests
                 Assert.Equal("Local", form.Text);
                 Assert.Matches("^http://localhost:[0-9]+/index.html$", browser.Address);
                 Assert.Contains("200:OK", WaitForLog(browser, 1));
-                form.Close();
+                Close(form);
             }
         }
 
@@ -52,7 +59,7 @@ namespace DorvoDex.Tests
                 ChromiumWebBrowser browser = Open(form);
                 Assert.Equal(url, browser.Address);
                 Assert.Contains("200:OK", WaitForLog(browser, 1));
-                form.Close();
+                Close(form);
             }
             Assert.True(new Form1("http://127.0.0.1/;x;y").IsDisposed);
             Assert.True(new Form1("ywhook://;no-such-settings.txt;T;/;1").IsDisposed);
@@ -97,7 +104,7 @@ namespace DorvoDex.Tests
                 Assert.False(browser.LifeSpanHandler.OnBeforePopup(browser, null, null, url, "", WindowOpenDisposition.Unknown, true, null, null, null, ref noJs, out popup));
                 Assert.Null(popup);
                 Assert.False(browser.JsDialogHandler.OnJSDialog(browser, null, url, CefJsDialogType.Alert, "m", "", null, ref suppress));
-                form.Close();
+                Close(form);
             }
         }
 
