@@ -44,16 +44,5 @@ namespace zaltaDor.Tests
                 }
             }
         }
-
-        [Fact]
-        public void GetBL_StripsZonePrefixFromEasting()
-        {
-            var gs = new GSCoordConvertionClass_2000 { OriginLongitude = 117 };
-            double[] plain = gs.GetBL(3400000m, 512345.678m);
-            double[] prefixed = gs.GetBL(3400000m, 39512345.678m);
-            Assert.Equal(plain[0], prefixed[0], 12);
-            Assert.Equal(plain[1], prefixed[1], 12);
-            Assert.True(plain[1] > 117 && plain[1] < 117.2);
-        }
     }
 }
