@@ -30,7 +30,7 @@ namespace DorvoDex.Tests
             File.WriteAllText(Settings, string.Join("\n",
                 "webTemp=" + Path.Combine(Root, "temp"), "JsonPath=" + Path.Combine(Root, "json"), "JsonList=config.json|other.cfg",
                 "httpHost=/json", "jsonPath=" + Path.Combine(Root, "relay"), "PathDic=*|" + Path.Combine(Root, "www"),
-                "PathDic=/lib|" + Path.Combine(Root, "lib"), "FileMap=/pack/|" + Pack, "", "PathDic=/ignored/|" + Root));
+                "PathDic=/lib|" + Path.Combine(Root, "lib"), "FileMap=/pack/|" + Pack, "", "PathDic=/ignored|" + Root));
             Directory.CreateDirectory(Path.Combine(Root, "relay"));
             PackFolder(Path.Combine(Root, "www"), Pack);
             WebHosting.milavelMain.startFN = Settings;
