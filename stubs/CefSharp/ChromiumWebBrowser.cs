@@ -145,7 +145,7 @@ namespace CefSharp.WinForms
         private void Download(string url, byte[] body)
         {
             if (DownloadHandler == null || !DownloadHandler.CanDownload(this, null, url, "GET")) return;
-            var item = new DownloadItem { Url = url, SuggestedFileName = Path.GetFileName(new Uri(url).AbsolutePath) };
+            var item = new DownloadItem { SuggestedFileName = Path.GetFileName(new Uri(url).AbsolutePath) };
             Action run = () =>
             {
                 DownloadHandler.OnBeforeDownload(this, null, item, new BeforeDownloadCallback(body));
@@ -162,12 +162,12 @@ namespace CefSharp.WinForms
             return KeyboardHandler.OnKeyEvent(this, null, type, (int)e.KeyCode, e.KeyValue, CefEventFlags.None, e.Alt);
         }
 
-        internal ContextMenuStrip ShowContextMenu(System.Drawing.Point at)
+        internal void ShowContextMenu(System.Drawing.Point at)
         {
             var model = new MenuModel();
-            if (MenuHandler == null) return null;
+            if (MenuHandler == null) return;
             MenuHandler.OnBeforeContextMenu(this, null, null, null, model);
-            if (model.Count == 0 || MenuHandler.RunContextMenu(this, null, null, null, model, null)) return null;
+            if (model.Count == 0 || MenuHandler.RunContextMenu(this, null, null, null, model, null)) return;
             var menu = new ContextMenuStrip();
             foreach (CefMenuCommand command in model.Items)
             {
@@ -180,7 +180,6 @@ namespace CefSharp.WinForms
             }
             menu.Closed += (s, e) => MenuHandler.OnContextMenuDismissed(this, null, null);
             menu.Show(view, at);
-            return menu;
         }
 
         internal void ShowRequestLog()
