@@ -1,6 +1,7 @@
 using GIS.ALRIREN.QUANERO.SHP.DBF;
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -54,6 +55,31 @@ namespace GIS.ALRIREN.QUANERO.SHP.Tests
             string value;
             Assert.True(dbf.ReadValue(0, 1, out value));
             Assert.Equal("北京  ", value);
+            dbf.Close();
+        }
+
+        [Fact]
+        public void Open_SeeksRecordsFromTheStoredHeaderLength()
+        {
+            var dbf = new DbfFile();
+            dbf.Create(tmp["t.dbf"]);
+            dbf.Header.AddColumn(new DbfColumn("name", DbfColumn.DbfColumnType.Character, 6, 0));
+            var rec = new DbfRecord(dbf.Header);
+            rec[0] = "abc";
+            dbf.Write(rec);
+            dbf.Close();
+
+            // 263 bytes after the 0x0D terminator (header 32 + 32 + 1), counted in the stored header length
+            byte[] file = File.ReadAllBytes(tmp["t.dbf"]);
+            file = file.Take(65).Concat(new byte[263]).Concat(file.Skip(65)).ToArray();
+            BitConverter.GetBytes((ushort)(65 + 263)).CopyTo(file, 8);
+            File.WriteAllBytes(tmp["t.dbf"], file);
+
+            dbf = new DbfFile();
+            dbf.Open(tmp["t.dbf"]);
+            rec = new DbfRecord(dbf.Header);
+            Assert.True(dbf.Read(0, rec));
+            Assert.Equal("abc", rec["name"]);
             dbf.Close();
         }
 

@@ -30,8 +30,8 @@ namespace WebHosting
                     case "FileMap": server.FileMap[kv[0]] = FullPath(kv[1]); break;
                 }
             }
-            Directory.CreateDirectory(server.webTemp);
-            Directory.CreateDirectory(server.JsonPath);
+            if (server.webTemp != "") Directory.CreateDirectory(server.webTemp);
+            if (server.JsonPath != "") Directory.CreateDirectory(server.JsonPath);
             return server.Start(port);
         }
 

@@ -19,6 +19,9 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
         /// </summary>
         public int RecordLength = 1;
 
+        // Header length stored in an opened file (0 for a new one), which may exceed 32 + 32 * n + 1.
+        private ushort m_nStoredHeaderLength;
+
         public int ColumnCount
         {
             get { return Column.Count; }
@@ -26,7 +29,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
 
         public ushort HeaderLength
         {
-            get { return (ushort)(32 + 32 * Column.Count + 1); }
+            get { return m_nStoredHeaderLength > 0 ? m_nStoredHeaderLength : (ushort)(32 + 32 * Column.Count + 1); }
         }
 
         public DbfColumn this[int index]
@@ -51,7 +54,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
             reader.BaseStream.Seek(0, SeekOrigin.Begin);
             reader.ReadBytes(4); // version, date
             RecordCount = reader.ReadUInt32();
-            reader.ReadUInt16(); // header length, follows from the columns
+            m_nStoredHeaderLength = reader.ReadUInt16();
             RecordLength = reader.ReadUInt16();
             reader.ReadBytes(20);
 
