@@ -151,5 +151,21 @@ namespace GIS.ALRIREN.QUANERO.SHP.Tests
             Assert.Equal(39, part[1], 6);
             Assert.Equal(0, part[3], 6);
         }
+
+        [Fact]
+        public void CompactCoords_TakeOneValuePerPoint()
+        {
+            ShpRecord rec = Prepare(Shape.shtPOLYGON, new double[] { 500000, 500000, 500000, 500000 });
+            rec.Header.IsCompactCoords = true;
+            string wkt;
+            rec.Header.spaRef_Prj.ExportToWkt(out wkt);
+
+            rec.CoordTransPro2Geo(wkt);
+            Assert.All(rec.RecordDic[1].dblParts[0], v => Assert.Equal(117, v, 6));
+
+            rec.CoordTransGeo2Pro();
+            Assert.Equal(4, rec.RecordDic[1].dblParts[0].Length);
+            Assert.Equal(120, rec.Header.Aug_X_Max_Geo);
+        }
     }
 }
