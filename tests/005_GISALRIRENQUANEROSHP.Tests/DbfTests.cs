@@ -83,6 +83,41 @@ namespace GIS.ALRIREN.QUANERO.SHP.Tests
             dbf.Close();
         }
 
+        private class StreamRecord : DbfRecord
+        {
+            public StreamRecord(DbfHeader header) : base(header) { }
+            public bool Next(Stream s) { return Read(s); }
+            public string Value(Stream s, int col) { return ReadValue(s, col); }
+        }
+
+        [Fact]
+        public void StreamReads_FollowConsecutiveRecordsAndStopAtEndMark()
+        {
+            var dbf = new DbfFile();
+            dbf.Create(tmp["t.dbf"]);
+            dbf.Header.AddColumn(new DbfColumn("name", DbfColumn.DbfColumnType.Character, 6, 0));
+            var rec = new DbfRecord(dbf.Header);
+            rec[0] = "abc"; dbf.Write(rec);
+            rec[0] = "defg"; dbf.Write(rec);
+            dbf.Close();
+
+            var header = new DbfHeader();
+            using (var s = File.OpenRead(tmp["t.dbf"]))
+            {
+                header.Read(new BinaryReader(s));
+                var srec = new StreamRecord(header);
+                s.Seek(header.HeaderLength, SeekOrigin.Begin);
+                Assert.Equal("abc   ", srec.Value(s, 0));
+                Assert.Equal("defg  ", srec.Value(s, 0));
+                Assert.Equal("", srec.Value(s, 0));
+                s.Seek(header.HeaderLength, SeekOrigin.Begin);
+                Assert.True(srec.Next(s));
+                Assert.True(srec.Next(s));
+                Assert.Equal("defg", srec[0]);
+                Assert.False(srec.Next(s));
+            }
+        }
+
         [Fact]
         public void StringToColumn_AlignsAndEncodesEachType()
         {

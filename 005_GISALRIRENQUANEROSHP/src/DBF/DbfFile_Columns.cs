@@ -136,9 +136,9 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
         public string Name
         {
             get { return name; }
-            // Keeps at most 11 characters; "shapeField" has 10 and is kept whole. A null name
-            // throws here.
-            set { name = value.Substring(0, value.Length >= 11 ? 11 : value.Length); }
+            // Keeps at most 10 characters, leaving the 11-byte header field its null terminator;
+            // "shapeField" has 10 and is kept whole. A null name throws here.
+            set { name = value.Substring(0, value.Length >= 10 ? 10 : value.Length); }
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
         public object Clone()
         {
             // Passing DataAddress keeps the offset, which the public constructors would leave at
-            // 0. The name is already within 11 characters, so the setter keeps it unchanged.
+            // 0. The name is already within 10 characters, so the setter keeps it unchanged.
             var newCol = new DbfColumn(Name, ColumnType, Length, DecimalCount, DataAddress);
             return newCol;
         }

@@ -258,6 +258,10 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
 
             bDeleteMark = obr.ReadByte();
 
+            // 0x1A is the end-of-file mark after the last record, not a record.
+            if (bDeleteMark == 0x1A)
+                return false;
+
             // Any marker value other than the deleted mark counts as not deleted.
             if (bDeleteMark == DbfFile.RECORD_DELETED_MARK)
                 m_bDeleted = true;
@@ -282,6 +286,8 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
 
             bDeleteMark = obr.ReadByte();
 
+            if (bDeleteMark == 0x1A) { return string.Empty; }
+
             if (bDeleteMark == DbfFile.RECORD_DELETED_MARK)
                 m_bDeleted = true;
             else
@@ -299,7 +305,7 @@ namespace GIS.ALRIREN.QUANERO.SHP.DBF
             obr.Read(pBytes, 0, pBytes.Length);
 
             obr.Seek(prePos, SeekOrigin.Begin);
-            obr.Seek(m_row.Length + 1, SeekOrigin.Current);
+            obr.Seek(m_row.Length, SeekOrigin.Current);
 
             // Bytes are decoded with the record encoding as they stand, so padding stays in the
             // returned string.
