@@ -43,8 +43,27 @@ namespace GIS.ALRIREN.QUANERO.SHP.Tests
         }
 
         [Fact]
+        public void PointWkt_UsesDotDecimalsUnderAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var p = new EVPoint(1.5, 2.25);
+                Assert.Equal("POINT (1.5 2.25)", p.ExportWKT());
+                p.TransFormWKT("POINT (117.5 39.25)");
+                Assert.Equal(new[] { 117.5, 39.25 }, new[] { p.X, p.Y });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void BorderAndByteUtilities()
         {
+            Assert.Equal(0x0403020100000000UL, ByteTransUtil.big2little(0x01020304));
             Assert.Equal(new double[] { 1, 2, 3, 5 }, BorderUtil.GetBorder(new ArrayList { new[] { 1.0, 5 }, new[] { 3.0, 2 } }));
             Assert.Equal(new byte[] { 4, 3, 2, 1 }, ByteTransUtil.little2big(new byte[] { 1, 2, 3, 4 }));
         }

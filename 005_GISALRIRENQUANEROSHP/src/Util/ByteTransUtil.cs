@@ -11,9 +11,9 @@ namespace GIS.ALRIREN.QUANERO.SHP.Util
         for (int i=0;i<8;i++)
         {
             temp[i] = 0;
-            int value = (code >> i*8) & 0xFF;
-             b =b | (UInt64)(value);
+            long value = ((long)code >> i*8) & 0xFF;
             b <<= 8;
+             b =b | (UInt64)(value);
         }
         return  b;
         

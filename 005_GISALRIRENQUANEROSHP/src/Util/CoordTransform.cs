@@ -76,13 +76,17 @@ namespace GIS.ALRIREN.QUANERO.SHP.Util
         {
             // The first file is read as the geographic system and the second as the projected one;
             // each text must parse to a coordinate system or the field becomes null.
-            StreamReader g_p = new StreamReader(geoToPrj);
-            geoCS = CoordinateSystemWktReader.Parse(g_p.ReadToEnd()) as ICoordinateSystem;
-            g_p.Close();
+            using (StreamReader g_p = new StreamReader(geoToPrj))
+            {
+                geoCS = CoordinateSystemWktReader.Parse(g_p.ReadToEnd()) as ICoordinateSystem;
+                g_p.Close();
+            }
 
-            StreamReader p_g = new StreamReader(prjToGeo);
-            proCS = CoordinateSystemWktReader.Parse(p_g.ReadToEnd()) as ICoordinateSystem;
-            p_g.Close();
+            using (StreamReader p_g = new StreamReader(prjToGeo))
+            {
+                proCS = CoordinateSystemWktReader.Parse(p_g.ReadToEnd()) as ICoordinateSystem;
+                p_g.Close();
+            }
 
         }
 
