@@ -95,23 +95,28 @@ namespace HelloWordLAS
         }
 
         /// <summary>
-        /// Recursion depth can reach the size of a cluster, which may overflow the stack for large
-        /// clusters.
+        /// Core points reached are kept on a stack of their own and expanded in turn, so a large
+        /// cluster does not deepen the call stack.
         /// </summary>
         private void ExpandCluster(Point point, int clusterId)
         {
             point.ClusterId = clusterId;
+            Stack<Point> pending = new Stack<Point>();
+            pending.Push(point);
 
-            foreach (Point neighbor in point.Neighbors)
+            while (pending.Count > 0)
             {
-                // IsNoise is never set to true here, so this check only skips points already given
-                // a cluster.
-                if (!neighbor.IsNoise && neighbor.ClusterId == -1)
+                foreach (Point neighbor in pending.Pop().Neighbors)
                 {
-                    neighbor.ClusterId = clusterId;
-                    if (neighbor.IsCorePoint)
+                    // IsNoise is never set to true here, so this check only skips points already given
+                    // a cluster.
+                    if (!neighbor.IsNoise && neighbor.ClusterId == -1)
                     {
-                        ExpandCluster(neighbor, clusterId);
+                        neighbor.ClusterId = clusterId;
+                        if (neighbor.IsCorePoint)
+                        {
+                            pending.Push(neighbor);
+                        }
                     }
                 }
             }

@@ -180,4 +180,17 @@ public class HelloWordLASTests : IDisposable
         Assert.Equal(new[] { 0, 0, 0, 3, 3, 3, -1 }, points.Select(p => p.ClusterId));
         Assert.Equal(new[] { true, true, true, true, true, true, false }, points.Select(p => p.IsCorePoint));
     }
+
+    [Fact]
+    public void CSFAlgorithm_LongChainIsOneClusterOnSmallStack()
+    {
+        var points = new List<Point>();
+        for (int i = 0; i < 5000; i++) points.Add(new Point(i * 0.5, 0, 0));
+        Exception error = null;
+        var run = new Thread(() => { try { new CSFAlgorithm(0.6, 2).Run(points); } catch (Exception e) { error = e; } }, 256 * 1024);
+        run.Start();
+        run.Join();
+        Assert.Null(error);
+        Assert.Equal(new[] { 0 }, points.Select(p => p.ClusterId).Distinct());
+    }
 }
