@@ -19,14 +19,15 @@ class Program
             }
             else if (args.Length == 4)
             {
-                // Parse or thinning errors in this mode are swallowed silently, so no message
-                // appears before the completion line.
+                // Parse errors in this mode are passed on to the handlers below, which print them
+                // before the completion line as in the other modes.
                 try
                 {
                     yhGetLAS.yhGetDat(double.Parse(args[0]), double.Parse(args[1]), args[2], args[3]);
                 }
                 catch
                 {
+                    throw;
                 }
             }
             else if (args.Length == 5)
