@@ -7,6 +7,7 @@ namespace HelloWordLAS
     {
         public static void yhGetDat(string SrcLas, string TarLas)
         {
+            System.IO.StreamWriter SW = null;
             try
             {
                 LibLAS.LASReader lasRead = new LibLAS.LASReader(SrcLas);
@@ -27,7 +28,7 @@ namespace HelloWordLAS
                 double SrcY = 0;
                 double SrcZ = 0;
                 Console.WriteLine("Number of points in file= {0}", h.PointRecordsCount);
-                System.IO.StreamWriter SW = new System.IO.StreamWriter(TarLas, false);
+                SW = new System.IO.StreamWriter(TarLas, false);
                 while (lasRead.GetNextPoint())
                 {
                     // Get the latest point from the reader
@@ -37,14 +38,13 @@ namespace HelloWordLAS
                     SW.WriteLine(PosPoint.ToString() + ",," + p.X.ToString() + "," + p.Y.ToString() + "," + p.Z.ToString());
 
                     PosPoint++;
-                    // Progress uses the header count as denominator; a header count of zero throws
-                    // DivideByZeroException, caught below as a SystemException. Example: 30000 of
-                    // 120000 points prints 25%.
+                    // Progress uses the header count as denominator; the reader stops at that count,
+                    // so a count of zero reads no points and the line after the loop prints 100%.
+                    // Example: 30000 of 120000 points prints 25%.
                     if (PosPoint % 10000 == 0) Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
 
                 }
-                Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
-                SW.Close();
+                Console.WriteLine((TolPoint > 0 ? PosPoint * 100 / TolPoint : 100).ToString() + "%");
 
             }
             catch (LibLAS.LASException e)
@@ -61,7 +61,7 @@ namespace HelloWordLAS
             }
             finally
             {
-
+                if (SW != null) SW.Close();
             }
         }
 
@@ -69,6 +69,8 @@ namespace HelloWordLAS
         //抽稀函数
         public static void yhGetDat(double cjjj, double gccz, string SrcLas, string TarLas)
         {
+            System.IO.StreamWriter SW = null;
+            LibLAS.LASWriter lasWrite = null;
             try
             {
                 LibLAS.LASReader lasRead = new LibLAS.LASReader(SrcLas);
@@ -81,7 +83,7 @@ namespace HelloWordLAS
 
                 // The thinned LAS file reuses the source header and is named TarLas plus ".las",
                 // while the text copy goes to TarLas itself.
-                LibLAS.LASWriter lasWrite = new LibLAS.LASWriter(TarLas+".las", h, LibLAS.LASReadWriteMode.Write);
+                lasWrite = new LibLAS.LASWriter(TarLas+".las", h, LibLAS.LASReadWriteMode.Write);
 
                 Int64 PosPoint = 0;
                 Int64 TolPoint = h.PointRecordsCount;
@@ -89,7 +91,7 @@ namespace HelloWordLAS
                 double SrcY = 0;
                 double SrcZ = 0;
                 Console.WriteLine("Number of points in file= {0}", h.PointRecordsCount);
-                System.IO.StreamWriter SW = new System.IO.StreamWriter(TarLas, false);
+                SW = new System.IO.StreamWriter(TarLas, false);
                 //加密点云抽稀
                 while (lasRead.GetNextPoint()) {
                     p = lasRead.GetPoint();
@@ -115,10 +117,7 @@ namespace HelloWordLAS
                 }
                 // Final percentage after the loop, since the in-loop report fires only on
                 // multiples of 10000.
-                Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
-
-                SW.Close();
-                lasWrite.Dispose();
+                Console.WriteLine((TolPoint > 0 ? PosPoint * 100 / TolPoint : 100).ToString() + "%");
 
             }
             catch (LibLAS.LASException e)
@@ -135,12 +134,14 @@ namespace HelloWordLAS
             }
             finally
             {
-
+                if (SW != null) SW.Close();
+                if (lasWrite != null) lasWrite.Dispose();
             }
         }
         //坐标转换
         public static void yhCV(string wktSource,string wktTarget, string SrcLas, string TarLas)
         {
+            System.IO.StreamWriter SW = null;
             try
             {
                 LibLAS.LASReader lasRead = new LibLAS.LASReader(SrcLas);
@@ -156,7 +157,7 @@ namespace HelloWordLAS
 
                 // Output is text only, named TarLas plus ".txt"; the changed X and Y are not
                 // written to any LAS file.
-                System.IO.StreamWriter SW = new System.IO.StreamWriter(TarLas + ".txt", false);
+                SW = new System.IO.StreamWriter(TarLas + ".txt", false);
                 // traverse the points of the lasreader
                 Int64 PosPoint = 0;
                 Int64 TolPoint = h.PointRecordsCount;
@@ -185,8 +186,7 @@ namespace HelloWordLAS
                     if (PosPoint % 10000 == 0) Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
 
                 }
-                Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
-                SW.Close();
+                Console.WriteLine((TolPoint > 0 ? PosPoint * 100 / TolPoint : 100).ToString() + "%");
             }
             catch (LibLAS.LASException e)
             {
@@ -202,7 +202,7 @@ namespace HelloWordLAS
             }
             finally
             {
-
+                if (SW != null) SW.Close();
             }
         }
 
@@ -259,6 +259,7 @@ namespace HelloWordLAS
         //点云分类
         public static void yhGetClassification(int Classification, string SrcLas, string TarLas)
         {
+            LibLAS.LASWriter lasWrite = null;
             try
             {
                 LibLAS.LASReader lasRead = new LibLAS.LASReader(SrcLas);
@@ -273,7 +274,7 @@ namespace HelloWordLAS
 
                 // Unlike thinning, the output path is used exactly as given, with the source
                 // header.
-                LibLAS.LASWriter lasWrite = new LibLAS.LASWriter(TarLas, h, LibLAS.LASReadWriteMode.Write);
+                lasWrite = new LibLAS.LASWriter(TarLas, h, LibLAS.LASReadWriteMode.Write);
 
                 // traverse the points of the lasreader
                 Int64 PosPoint = 0;
@@ -291,9 +292,7 @@ namespace HelloWordLAS
                     if (PosPoint % 10000 == 0) Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
 
                 }
-                Console.WriteLine((PosPoint * 100 / TolPoint).ToString() + "%");
-
-                lasWrite.Dispose();
+                Console.WriteLine((TolPoint > 0 ? PosPoint * 100 / TolPoint : 100).ToString() + "%");
             }
             catch (LibLAS.LASException e)
             {
@@ -309,7 +308,7 @@ namespace HelloWordLAS
             }
             finally
             {
-
+                if (lasWrite != null) lasWrite.Dispose();
             }
         }
 
