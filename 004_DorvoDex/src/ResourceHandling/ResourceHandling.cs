@@ -166,7 +166,7 @@ namespace Startup
     static class Program
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [MTAThread]
+        [STAThread]
         static void Main(string[] args)
         {
             try

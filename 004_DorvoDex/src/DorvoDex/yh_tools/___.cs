@@ -38,6 +38,7 @@ namespace DorvoDex.yh_tools
             byte[] bytes = new byte[4];
             System.Security.Cryptography.RNGCryptoServiceProvider rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
             rng.GetBytes(bytes);
+            rng.Dispose();
             int seed = BitConverter.ToInt32(bytes, 0);
             return seed;
         }
@@ -81,6 +82,7 @@ namespace DorvoDex.yh_tools
             try
             {
                 int s = str.IndexOf(a);
+                if (s < 0) return "";
                 s += a.Length;
                 int e = str.IndexOf(b, s);
 
@@ -153,6 +155,7 @@ namespace DorvoDex.yh_tools
                 while (s < 0 == false)
                 {
                     s = str.IndexOf(b, s);
+                    if (s < 0) break;
                     s += b.Length;
                     int e = str.IndexOf(c, s);
                     rret.Add(str.Substring(s, e - s));
