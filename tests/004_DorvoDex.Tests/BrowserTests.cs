@@ -45,7 +45,7 @@ namespace DorvoDex.Tests
                 ChromiumWebBrowser browser = Open(form);
                 Assert.Equal("Local", form.Text);
                 Assert.Matches("^http://localhost:[0-9]+/index.html$", browser.Address);
-                Assert.Contains("200:OK", WaitForLog(browser, 1));
+                Assert.Contains("200 OK", WaitForLog(browser, 1));
                 Close(form);
             }
         }
@@ -58,7 +58,7 @@ namespace DorvoDex.Tests
             {
                 ChromiumWebBrowser browser = Open(form);
                 Assert.Equal(url, browser.Address);
-                Assert.Contains("200:OK", WaitForLog(browser, 1));
+                Assert.Contains("200 OK", WaitForLog(browser, 1));
                 Close(form);
             }
             Assert.True(new Form1("http://127.0.0.1/;x;y").IsDisposed);

@@ -22,9 +22,11 @@ namespace DorvoDex.Tests
         public void StaticFileComesFromTheWebRootWithStatus200()
         {
             Response r = site.Send("GET", "/index.html");
-            Assert.StartsWith("HTTP/1.1 200:OK", r.Head);
+            Assert.StartsWith("HTTP/1.1 200 OK", r.Head);
             Assert.Contains("Content-Type: 3538", r.Head);
             Assert.Equal("<html>home</html>", r.Text);
+            using (var web = new System.Net.WebClient())
+                Assert.Equal("<html>home</html>", web.DownloadString("http://127.0.0.1:" + site.Port + "/index.html"));
         }
 
         [Fact]
@@ -41,7 +43,11 @@ namespace DorvoDex.Tests
         {
             Response r = site.Send("GET", "/sub/a.txt", null, "Range: bytes=2-4\r\n");
             Assert.Equal("234", r.Text);
-            Assert.Contains("Range: bytes 2/4/10", r.Head);
+            Assert.StartsWith("HTTP/1.1 206 ", r.Head);
+            Assert.Contains("Content-Range: bytes 2-4/10", r.Head);
+            r = site.Send("GET", "/sub/a.txt", null, "Range: bytes=5-20\r\n");
+            Assert.Equal("56789", r.Text);
+            Assert.Contains("Content-Length: 5", r.Head);
         }
 
         [Fact]
@@ -53,6 +59,9 @@ namespace DorvoDex.Tests
             Assert.Equal(0, saved.Body.Length + saved.Head.Length);
             Assert.Equal("{\"a\":1}", File.ReadAllText(fn));
             Assert.Equal("{\"a\":1}", site.Send("GET", "/app/config.json").Text);
+            // A POST without a body length stores nothing and keeps the saved file.
+            site.Send("POST", "/app/config.json");
+            Assert.Equal("{\"a\":1}", File.ReadAllText(fn));
             // A name at position 0 is not a store name.
             Assert.Equal("", site.Send("GET", "config.json").Text);
         }
@@ -61,7 +70,7 @@ namespace DorvoDex.Tests
         public void PostUploadLandsInWebTempAndAnswersOk()
         {
             Response r = site.Send("POST", "/upload", "payload");
-            Assert.StartsWith("HTTP/1.1 200:OK", r.Head);
+            Assert.StartsWith("HTTP/1.1 200 OK", r.Head);
             Assert.Equal("ok", r.Text);
             Assert.Contains(Directory.GetFiles(Path.Combine(site.Root, "temp")),
                 f => Path.GetFileName(f).Length == 13 && File.ReadAllText(f) == "payload");
@@ -79,6 +88,9 @@ namespace DorvoDex.Tests
         {
             File.WriteAllText(Path.Combine(site.Root, "temp", "t.txt"), "temp file");
             Assert.Equal("temp file", site.Send("GET", "/json/yhFileStore/Open/t.txt").Text);
+            Directory.CreateDirectory(Path.Combine(site.Root, "temp", "a"));
+            File.WriteAllText(Path.Combine(site.Root, "temp", "a", "b.txt"), "in a");
+            Assert.Equal("in a", site.Send("GET", "/json/yhFileStore/Open/a/b.txt").Text);
         }
 
         [Fact]
@@ -131,6 +143,15 @@ namespace DorvoDex.Tests
             Assert.Equal("3538", MimeUtil.GetMIMEType("page.html"));
             Assert.Equal("3598", MimeUtil.GetMIMEType("a.3590"));
             Assert.Equal("3538", MimeUtil.GetMIMEType("noextension"));
+        }
+
+        [Fact]
+        public void SplitHelpersStopWhenAMarkerIsMissing()
+        {
+            Assert.Equal("", DorvoDex.yh_tools.yhSplit.substr("[", "]", "ab]c"));
+            var t = System.Threading.Tasks.Task.Run(() => DorvoDex.yh_tools.yhSplit.substrlist("<", "|", ">", "<x|y> <z"));
+            Assert.True(t.Wait(5000));
+            Assert.Equal(new[] { "y" }, t.Result);
         }
     }
 

@@ -54,7 +54,7 @@ namespace DorvoDex.Tests
             return plain.ToArray();
         }
 
-        // Raw HTTP: the server's status line ("HTTP/1.1 200:OK ...") is refused by WebClient.
+        // Raw HTTP, so each test sees the head and body bytes as sent.
         public Response Send(string method, string path, string body = null, string headers = "")
         {
             using (var client = new TcpClient("127.0.0.1", Port))

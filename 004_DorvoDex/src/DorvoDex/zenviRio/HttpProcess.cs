@@ -143,7 +143,7 @@ namespace DorvoDex.zenviRio
                             bn = url.Replace(Server.httpHost + "/yhFileStore/Open/", "");
                             if (url[url.Length - 1] == '/') bn = bn + "/";
                             if (bn.IndexOf(".download") == 0) bn = bn.Substring(7, bn.Length - 7);
-                            if (bn.IndexOf("/") != 1 && bn.IndexOf(@"\") < 0)
+                            if (bn.IndexOf("/") != 0 && bn.IndexOf(@"\") < 0)
                             {
                                 bn = "/" + bn;
                             }
@@ -196,7 +196,7 @@ namespace DorvoDex.zenviRio
                             bool t0 = url.IndexOf(kv.Key) >= 0;
                             if (t0)
                             {
-                                string xx = url.Remove(0, kv.Key.Length);
+                                string xx = url.Remove(0, url.IndexOf(kv.Key) + kv.Key.Length);
                                 if (xx.Length < 1) xx = xx + "/";
                                 if (xx[0] != '/') xx = "/" + xx;
                                 if (xx[xx.Length - 1] == '/') xx = xx + "_all_";
@@ -294,19 +294,19 @@ namespace DorvoDex.zenviRio
         public void recData(byte[] buf, int len)
         {
             {
-
+                FileStream fs = null;
                 try
                 {
 
 
-                    string header = Encoding.UTF8.GetString(buf); //这是http请求头
+                    string header = Encoding.ASCII.GetString(buf, 0, len); //这是http请求头
 
 
                     //从请求头Content-Length中提取总字节数
                     long allConnlength = Convert.ToInt64(recheads["Content-Length"]);
                     recFile = Server.webTemp + "\\" + yhRandomString.GetRandomString(13);
 
-                    FileStream fs = new FileStream(recFile, FileMode.OpenOrCreate);
+                    fs = new FileStream(recFile, FileMode.OpenOrCreate);
                     int index = header.IndexOf("\r\n\r\n") + 4;//用于判断http请求头在第一个包里
                     int n = index;
                     long l = 0;
@@ -318,14 +318,15 @@ namespace DorvoDex.zenviRio
                         if (l >= allConnlength) break;
                         //获取文件数据，循环写入
                         len = networkStream.Read(buf, 0, buf.Length);
-                        if (len <= 0) break;
+                        if (len <= 0) throw new IOException();
                         n = 0;//http请求头在第一个包里，此后的包头全为文件数据内容
                     }
                     fs.Close();
                 }
                 catch
                 {
-
+                    if (fs != null) fs.Close();
+                    throw;
                 }
             }
         }
@@ -408,9 +409,11 @@ namespace DorvoDex.zenviRio
                         s = 0;
                         e = f.Length - 1;
                     }
+                    if (e > f.Length - 1) e = f.Length - 1;
 
-                    rh.Headers.Add("Range", "bytes " + s.ToString()
-                        + "/" + e.ToString() + "/" + f.Length.ToString());
+                    rh.Status = 206;
+                    rh.Headers.Add("Content-Range", "bytes " + s.ToString()
+                        + "-" + e.ToString() + "/" + f.Length.ToString());
                 }
                 else
                 {
@@ -427,13 +430,15 @@ namespace DorvoDex.zenviRio
                 responseContent = rh.ToString();
                 heads = Encoding.Default.GetBytes(responseContent);
                 networkStream.Write(heads, 0, heads.Length);
-                var fs = new FileStream(fn, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                var fs = new FileStream(fn, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 var tmp = new byte[40960000];
                 fs.Seek(s, SeekOrigin.Begin);
                 while (s + tmp.Length - 1 < e)
                 {
-                    s += fs.Read(tmp, 0, tmp.Length);
-                    networkStream.Write(tmp, 0, tmp.Length);
+                    int r = fs.Read(tmp, 0, tmp.Length);
+                    if (r <= 0) break;
+                    s += r;
+                    networkStream.Write(tmp, 0, r);
                     System.Threading.Thread.Sleep(10);
                 }
                 if (s < e + 1)

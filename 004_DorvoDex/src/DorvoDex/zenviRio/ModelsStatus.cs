@@ -31,9 +31,9 @@ namespace DorvoDex.zenviRio
 
         public static string GetDescription(int status)
         {
-            // Returns null for any code not in the table. For 404 it yields "404:Not Found 未找到 -
-            // 资源不存在", with the code, a colon, then the table text.
-            return sStatusData.ContainsKey(status) ? $"{status}:{sStatusData[status]}" : null;
+            // Returns null for any code not in the table. For 404 it yields "404 Not Found 未找到 -
+            // 资源不存在", with the code, a space, then the table text.
+            return sStatusData.ContainsKey(status) ? $"{status} {sStatusData[status]}" : null;
         }
 
     }

@@ -25,7 +25,7 @@ namespace DorvoDex.zenviRio
             headerBuilder.AppendFormat("HTTP/1.1 {0}\r\n", ModelsStatus.GetDescription(Status));
             // The "r" format writes an RFC 1123 style date, such as "Mon, 01 Jan 2024 12:00:00
             // GMT".
-            headerBuilder.AppendFormat("Date: {0:r}\r\n", DateTime.Now);
+            headerBuilder.AppendFormat("Date: {0:r}\r\n", DateTime.UtcNow);
 
             headerBuilder.AppendFormat("Content-Type: {0}\r\n", ContentType);
             // ContentLength is written as a plain integer, so 1048576 becomes "Content-Length:
@@ -54,7 +54,7 @@ namespace DorvoDex.zenviRio
         {
             var headerBuilder = new System.Text.StringBuilder();
             headerBuilder.AppendFormat("HTTP/1.1 {0}\r\n", ModelsStatus.GetDescription(Status));
-            headerBuilder.AppendFormat("Date: {0:r}\r\n", DateTime.Now);
+            headerBuilder.AppendFormat("Date: {0:r}\r\n", DateTime.UtcNow);
 
             headerBuilder.AppendFormat("Content-Type: {0}\r\n", ContentType);
 
