@@ -67,6 +67,7 @@ namespace zenviRio
             {
                 responseHeader.setStatusBadRequest((long)0);
                 WriteResponseStream(ns, "", null);
+                client.Close();
                 return;
             }
 
@@ -95,6 +96,8 @@ namespace zenviRio
                     {
                         processDict(request, request.postMessage.Split('&'));
                     }
+                    responseHeader.setStatusOK(0);
+                    WriteResponseStream(ns, "", null);
                 }
                 else
                 {
@@ -196,13 +199,17 @@ namespace zenviRio
             for (int i = 1; i < Lines.Length; i++)
             {
                 string[] param = Lines[i].Split(new char[] { ':' }, 2);
+                if (param.Length < 2)
+                {
+                    continue;
+                }
                 if (param[0] == "Cookie")
                 {
-                    request.headers.Add("cookie", param[1]);
+                    request.headers["cookie"] = param[1];
                 }
                 else
                 {
-                    request.headers.Add(param[0].ToLower(), param[1]);
+                    request.headers[param[0].ToLower()] = param[1];
                 }
             }
 
@@ -241,7 +248,7 @@ namespace zenviRio
             }
 
             // Decode url
-            request.path = HttpUtility.UrlDecode(request.path, Encoding.GetEncoding("gb2312"));
+            request.path = HttpUtility.UrlDecode(request.path, Encoding.UTF8);
 
             if (string.IsNullOrWhiteSpace(request.path))
             {
@@ -250,12 +257,6 @@ namespace zenviRio
             else if (request.path == ".")
             {
                 request.path = "./";
-            }
-
-            if (request.queryString != null)
-            {
-                request.queryString = System.Web.HttpUtility.UrlDecode(request.queryString);
-
             }
 
 
@@ -271,6 +272,7 @@ namespace zenviRio
                 param = item.Split(new char[] { '=' }, 2);
                 if (param.Length > 1)
                 {
+                    param[0] = System.Web.HttpUtility.UrlDecode(param[0]);
                     param[1] = System.Web.HttpUtility.UrlDecode(param[1]);
                     if (!request.modelDict.ContainsKey(param[0]))
                     {
@@ -525,7 +527,7 @@ namespace zenviRio
                     {
 
 
-                        var name = Utils.getRegexResult(@"(?<=window.wy_name=""[^""]*"";)", file)[0];
+                        var name = Utils.getRegexResult(@"window.wy_name=""[^""]*"";", file)[0];
                         string url;
                         if (!Equals(this.client.Client.RemoteEndPoint, null) && !string.IsNullOrWhiteSpace(this.client.Client.RemoteEndPoint.ToString()))
                         {
@@ -537,7 +539,7 @@ namespace zenviRio
                             url = "<script language=\"javascript\" id='wy_test' data-src='" +
                                 "'" + "src='" + Utils.GetCDN() + ":" + WebKey + ".o_Jr'></script>";
                         }
-                        file = file.Replace(name, url);
+                        file = file.Replace(name, name + url);
                         var query = Utils.getRegexResult(@"(\w|[-])+\u002Ejsjm", file);
                         if (query.Length > 0)
                         {
@@ -656,7 +658,7 @@ namespace zenviRio
                                                     {
                                                         valuestr = "Sorry, not found Function";
                                                     }
-                                                    newStr += nameitem + ":\"" + valuestr + "\"" + "\n".ToString() + ",";
+                                                    newStr += nameitem + ":\"" + HttpUtility.JavaScriptStringEncode(valuestr) + "\"" + "\n".ToString() + ",";
                                                 }
                                             }
                                         }
@@ -682,7 +684,7 @@ namespace zenviRio
                     }
                     else
                     {
-                        responseHeader.setContentType(Utils.NameToMimeType(FilePath_.Substring(FilePath_.LastIndexOf('.') - 2)));
+                        responseHeader.setContentType(Utils.NameToMimeType(fi.Name));
                         var responseBytes = responseHeader.GetResponseHeaderBytes();
                         ns.Write(responseBytes, 0, responseBytes.Length);
 
@@ -697,7 +699,7 @@ namespace zenviRio
 
                     //响应头
                     responseHeader.setContentLength(StreamReader.Length);
-                    responseHeader.setContentType(Utils.NameToMimeType(FilePath_.Substring(FilePath_.LastIndexOf('.') - 2)));
+                    responseHeader.setContentType(Utils.NameToMimeType(fi.Name));
 
                     var responseBytes = responseHeader.GetResponseHeaderBytes();
 
@@ -760,11 +762,11 @@ namespace zenviRio
 
                     if (Utils.getRegexResult(@"window.wy_name=""([^""])*"";", file).Length > 0)
                     {
-                        var name = Utils.getRegexResult(@"(?<=window.wy_name=""[^""]*"";)", file)[0];
+                        var name = Utils.getRegexResult(@"window.wy_name=""[^""]*"";", file)[0];
 
                         string url = "<script language=\"javascript\" id='wy_test' data-src='" + this.client.Client.RemoteEndPoint + "'" +
                         " src='http://localhost:" + WebKey + ".o_Jr'></script>";
-                        file = file.Replace(name, url);
+                        file = file.Replace(name, name + url);
                         var query = Utils.getRegexResult(@"(\w|[-])+\u002Ejsjm", file);
                         if (query.Length > 0)
                         {
@@ -873,7 +875,7 @@ namespace zenviRio
                                                     {
                                                         valuestr = "Sorry, not found Function";
                                                     }
-                                                    newStr += nameitem + ":\"" + valuestr + "\"" + "\n".ToString() + ",";
+                                                    newStr += nameitem + ":\"" + HttpUtility.JavaScriptStringEncode(valuestr) + "\"" + "\n".ToString() + ",";
                                                 }
                                             }
                                         }
@@ -901,7 +903,7 @@ namespace zenviRio
                     }
                     else
                     {
-                        responseHeader.setContentType(Utils.NameToMimeType(FilePath_.Substring(FilePath_.LastIndexOf('.') - 2)));
+                        responseHeader.setContentType(Utils.NameToMimeType(fi.Name));
                         var responseBytes = responseHeader.GetResponseHeaderBytes();
                         ns.Write(responseBytes, 0, responseBytes.Length);
 
@@ -916,7 +918,7 @@ namespace zenviRio
 
                     //响应头
                     responseHeader.setContentLength(StreamReader.Length);
-                    responseHeader.setContentType(Utils.NameToMimeType(FilePath_.Substring(FilePath_.LastIndexOf('.') - 2)));
+                    responseHeader.setContentType(Utils.NameToMimeType(fi.Name));
 
                     var responseBytes = responseHeader.GetResponseHeaderBytes();
 
