@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using SystemInfo;
 using Xunit;
@@ -74,6 +75,21 @@ public class HttpServerTests : IDisposable
         }
     }
 
+    // Runs JMSendStr of a handler on one end of a loopback connection and returns what the other end reads.
+    private static string Send(zenviRio.HttpServer web, string uri)
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        using (TcpClient c = new TcpClient("127.0.0.1", ((IPEndPoint)l.LocalEndpoint).Port))
+        {
+            TcpClient s = l.AcceptTcpClient();
+            l.Stop();
+            Assert.True(new zenviRio.ClientHandler(s, web).JMSendStr(s.GetStream(), uri));
+            s.Close();
+            return new StreamReader(c.GetStream()).ReadToEnd();
+        }
+    }
+
     // A PDF whose embedded-file streams hold the files; returns the data offset of each one.
     private static byte[] Pdf(bool withXref, out List<int> offsets, params string[] files)
     {
@@ -131,6 +147,25 @@ public class HttpServerTests : IDisposable
         {
             server.Stop();
             taken.Stop();
+        }
+    }
+
+    [Fact]
+    public void HttpServerStopFreesThePortAndALaterStartServesAgain()
+    {
+        HttpServer.HttpServer server = new HttpServer.HttpServer("./htdocs/");
+        int port = server.Start(0);
+        Assert.EndsWith("success", Ask(port, "GET / HTTP/1.1\r\n"));
+        server.Stop();
+        Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port));
+        port = server.Start(0);
+        try
+        {
+            Assert.EndsWith("success", Ask(port, "GET / HTTP/1.1\r\n"));
+        }
+        finally
+        {
+            server.Stop();
         }
     }
 
@@ -225,6 +260,13 @@ public class HttpServerTests : IDisposable
     }
 
     [Fact]
+    public void RandomPathIdsUseEveryCharacter()
+    {
+        Assert.Equal(64, HttpServer.HomePath.GetRandomString(4000).Distinct().Count());
+        Assert.Equal(58, zenviRio.HomePath.GetRandomString(4000).Distinct().Count());
+    }
+
+    [Fact]
     public void ZenviRioServesHtdocsAndTheNotFoundPage()
     {
         zenviRio.HttpServer web = new zenviRio.HttpServer();
@@ -277,7 +319,7 @@ public class HttpServerTests : IDisposable
         try
         {
             Assert.StartsWith("HTTP/1.1 411 \r\n", Ask(port, "POST /form HTTP/1.1\r\nHost: localhost\r\n\r\n"));
-            Assert.Equal("", Ask(port, "POST /form HTTP/1.1\r\nHost: localhost\r\nContent-Length: 7\r\n\r\na=1&b=2"));
+            Assert.StartsWith("HTTP/1.1 200 OK\r\n", Ask(port, "POST /form HTTP/1.1\r\nHost: localhost\r\nContent-Length: 7\r\n\r\na=1&b=2"));
             Assert.Contains("POST /form ", logged);
             Assert.StartsWith("HTTP/1.1 400 Bad Request\r\n", Ask(port, "\r\n\r\n"));
         }
@@ -285,6 +327,32 @@ public class HttpServerTests : IDisposable
         {
             web.Stop();
         }
+    }
+
+    [Fact]
+    public void ZenviRioParsesRepeatedHeadersEncodedQueryValuesAndUtf8Paths()
+    {
+        zenviRio.ClientHandler h = new zenviRio.ClientHandler(null, null);
+        BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+        zenviRio.Request r = (zenviRio.Request)typeof(zenviRio.ClientHandler).GetMethod("ToObject", flags).Invoke(h, new object[] { "GET /%C3%A9.html?q=a%26b%3D1 HTTP/1.1\r\nAccept: a\r\nAccept: b\r\nno colon\r\n" });
+        typeof(zenviRio.ClientHandler).GetMethod("processDict", flags).Invoke(h, new object[] { r, r.queryString.Split('&') });
+        Assert.Equal("/\u00e9.html", r.path);
+        Assert.Equal(" b", r.headers["accept"]);
+        Assert.Equal("a&b=1", r.modelDict["q"].Single());
+    }
+
+    [Fact]
+    public void ZenviRioSendsFilesWithoutExtensionMarkedPagesAndModuleSources()
+    {
+        zenviRio.HttpServer web = new zenviRio.HttpServer();
+        web.Hq.rootPath = dir;
+        File.WriteAllText(Path.Combine(dir, "README"), "plain");
+        File.WriteAllText(Path.Combine(dir, "a.jsjm"), "window.wy_name=\"x\";");
+        File.WriteAllText(Path.Combine(dir, "f.txt"), "say \"hi\"\n");
+        File.WriteAllText(Path.Combine(dir, "mModule.js.jm"), "m={vFunctionSource:{:" + Path.Combine(dir, "f.txt") + "}};");
+        Assert.EndsWith("\r\n\r\nplain", Send(web, "/README"));
+        Assert.StartsWith("HTTP/1.1 200 OK\r\n", Send(web, "/a.jsjm"));
+        Assert.Contains(":\"say \\\"hi\\\"\\n\"", Send(web, "/mModule.js.jm"));
     }
 
     [Fact]
@@ -310,6 +378,8 @@ public class HttpServerTests : IDisposable
         string fn = Path.Combine(dir, "abc.txt");
         File.WriteAllText(fn, "abc");
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Computer.GetMD5HashFromFile(fn));
+        using (new FileStream(fn, FileMode.Open, FileAccess.Read, FileShare.Read))
+            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Computer.GetMD5HashFromFile(fn));
         Assert.Equal("0", Computer.GetMD5HashFromFile(Path.Combine(dir, "none")));
     }
 }

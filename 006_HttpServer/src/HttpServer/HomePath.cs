@@ -46,6 +46,7 @@ namespace HttpServer
             byte[] rndBytes = new byte[4];
             var rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
             rng.GetBytes(rndBytes);
+            rng.Dispose();
             return BitConverter.ToInt32(rndBytes, 0);
         }
 
@@ -59,12 +60,9 @@ namespace HttpServer
             new Random(getNewSeed()).NextBytes((byte[])(Array)b);
             for (int i = 0; i < len; i++)
             {
-                // IEEERemainder rounds the quotient to the nearest integer, so the result never
-                // exceeds half the array length in magnitude. For example, 100 gives 100 - 128 =
-                // -28.
-                int idmod = (int)Math.IEEERemainder(b[i], temp.Length);
-                // Taking the absolute value keeps the index inside the array. For example, -28
-                // becomes 28, which selects 'C'.
+                // The byte value 0 to 255 modulo the 64 characters selects each one equally often.
+                // For example, 100 gives 36, which selects 'K'.
+                int idmod = (byte)b[i] % temp.Length;
                 idmod = idmod < 0 ? (0 - idmod) : idmod;
                 v[i] = temp[idmod];
             }

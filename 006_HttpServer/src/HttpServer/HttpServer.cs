@@ -220,9 +220,8 @@ namespace HttpServer
         /// </summary>
         public static string DecryptDES(string decryptString, string decryptKey)
         {
-            // Unlike EncryptDES, the whole key string is used here, so it must encode to exactly 8
-            // UTF-8 bytes for the decryptor to accept it.
-            byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey);
+            // As in EncryptDES, only the first 8 characters of the key are used.
+            byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
             byte[] rgbIV = Keys;
             // The input must be Base64, which matches the output of EncryptDES. Any other text
             // makes FromBase64String throw.
@@ -396,6 +395,7 @@ namespace HttpServer
         public int Start()
         {
             wwwPort = GetFirstAvailablePort();
+            isStop = false;
             thread = new Thread(new ThreadStart(Run));
             thread.Start();
             return wwwPort;
@@ -415,6 +415,7 @@ namespace HttpServer
                 wwwPort = GetFirstAvailablePort();
             }
 
+            isStop = false;
             thread = new Thread(new ThreadStart(Run));
             thread.Start();
             return wwwPort;
@@ -431,6 +432,7 @@ namespace HttpServer
                 wwwPort = GetFirstAvailablePort();
             }
 
+            isStop = false;
             thread = new Thread(new ThreadStart(Run));
             thread.Start();
 
@@ -476,12 +478,13 @@ namespace HttpServer
                     System.Threading.Thread.Sleep(10);
                 }
             }
+            listener.Stop();
         }
 
         public void Stop()
         {
-            // isStop is static, so this stops the accept loop of every instance. The 200 ms wait
-            // gives the 10 ms poll time to see the flag.
+            // isStop is static, so this stops the accept loop of every instance until a Start
+            // clears it. The 200 ms wait gives the 10 ms poll time to see the flag.
             isStop = true;
             System.Threading.Thread.Sleep(200);
         }

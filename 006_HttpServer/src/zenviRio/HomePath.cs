@@ -23,6 +23,7 @@ namespace zenviRio
             byte[] rndBytes = new byte[4];
             var rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
             rng.GetBytes(rndBytes);
+            rng.Dispose();
             int seed = (rndBytes[0] << 24)
               | (rndBytes[1] << 16)
               | (rndBytes[2] << 8)
@@ -36,7 +37,7 @@ namespace zenviRio
             Random random = new Random(getNewSeed());
             for (int i = 0; i < len; i++)
             {
-                password += allowedChars[(int)Math.Floor(random.Next(0, allowedChars.Length) * random.NextDouble())];
+                password += allowedChars[random.Next(0, allowedChars.Length)];
             }
             return password;
         }
