@@ -125,6 +125,25 @@ namespace zaltaDor.Tests
         }
 
         [Fact]
+        public void OpenURL_ClosesWithMessageWhenListCannotBeWritten()
+        {
+            string file = kept.Keys.First();
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            try
+            {
+                using (var form = new Form1())
+                {
+                    var dlg = new OpenURL(form);
+                    dlg.Show();
+                    Assert.Equal(new[] { "MessageBoxForm" }, ScreensUi.CloseDialogs(() => dlg.Close()));
+                    Assert.True(dlg.IsDisposed);
+                }
+            }
+            finally { Directory.Delete(file); }
+        }
+
+        [Fact]
         public void OpenURL_DownloadShowsPictureAndRefusesBadAddress()
         {
             string name = "zd" + Guid.NewGuid().ToString("N") + ".png";
@@ -209,12 +228,22 @@ namespace zaltaDor.Tests
                 var folder = ScreensUi.Field<TextBox>(xml, "txtDataFolder");
                 folder.Text = "";
                 Assert.Single(ScreensUi.CloseDialogs(() => ScreensUi.Call(xml, "btnRun_Click")));
+                folder.Text = Path.Combine(dir, "none");
+                Assert.Single(ScreensUi.CloseDialogs(() => ScreensUi.Call(xml, "btnRun_Click")));
                 folder.Text = dir;
                 File.WriteAllText(Path.Combine(dir, "a.txt"), "");
                 Assert.Single(ScreensUi.CloseDialogs(() => ScreensUi.Call(xml, "btnRun_Click")));
                 File.WriteAllText(Path.Combine(dir, "a.zip"), "");
                 Assert.Empty(ScreensUi.CloseDialogs(() => ScreensUi.Call(xml, "btnRun_Click")));
                 Assert.Equal(dir, xml.Fxml);
+                xml.Show();
+                // the output box and its browse button lie uncovered, and the run button inside the dialog
+                foreach (string name in new[] { "txtOutputFile", "btnBrowseOutput" })
+                {
+                    var c = ScreensUi.Field<Control>(xml, name);
+                    Assert.Same(c, xml.GetChildAtPoint(new Point(c.Left + c.Width / 2, c.Top + c.Height / 2)));
+                }
+                Assert.True(xml.ClientRectangle.Contains(ScreensUi.Field<Button>(xml, "btnRun").Bounds));
             }
         }
 
@@ -225,6 +254,23 @@ namespace zaltaDor.Tests
                 ScreensUi.Field<TextBox>(save, "txtSavePath").Text = folder;
                 ScreensUi.Field<TextBox>(save, "txtName").Text = name;
                 Assert.Equal(messages, ScreensUi.CloseDialogs(() => ScreensUi.Call(save, "btnCreate_Click")).Count);
+            }
+        }
+
+        [Fact]
+        public void SaveForm_CreateNeedsNameAndFolderAndOpenFolderNeedsFolder()
+        {
+            using (var save = new saveForm())
+            {
+                var create = ScreensUi.Field<Button>(save, "btnCreate");
+                var folder = ScreensUi.Field<TextBox>(save, "txtSavePath");
+                Assert.False(create.Enabled);
+                folder.Text = dir;
+                Assert.True(create.Enabled);
+                ScreensUi.Field<TextBox>(save, "txtName").Text = "";
+                Assert.False(create.Enabled);
+                folder.Text = "";
+                Assert.Single(ScreensUi.CloseDialogs(() => ScreensUi.Call(save, "btnOpenFolder_Click")));
             }
         }
 

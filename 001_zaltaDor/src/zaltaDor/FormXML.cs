@@ -82,9 +82,9 @@ namespace zaltaDor
 		}
 		private void btnRun_Click(object a, EventArgs b)
 		{
-			// Both text boxes are read-only and start as "D:", so these empty checks only fire if
-			// the text is cleared elsewhere.
-			if(txtDataFolder.Text.Equals(""))
+			// Both text boxes are read-only and start as "D:"; a data folder that does not exist
+			// (such as "D:" on a machine without that drive) is refused like an empty one.
+			if(!Directory.Exists(txtDataFolder.Text))
 			{
 				MessageBox.Show("请选择Data文件夹!");
 				return;
@@ -181,7 +181,7 @@ namespace zaltaDor
 			// 
 			// btnRun
 			// 
-			this.btnRun.Location = new System.Drawing.Point(88, 55);
+			this.btnRun.Location = new System.Drawing.Point(88, 145);
 			this.btnRun.Name = "btnRun";
 			this.btnRun.Size = new System.Drawing.Size(400, 36);
 			this.btnRun.TabIndex = 15;
@@ -239,7 +239,7 @@ namespace zaltaDor
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(9F, 14F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(501, 150);
+			this.ClientSize = new System.Drawing.Size(501, 190);
 			this.Controls.Add(this.progressBar);
 			this.Controls.Add(this.lblProgress);
 			this.Controls.Add(this.lblStatus);

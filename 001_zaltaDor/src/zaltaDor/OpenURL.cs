@@ -56,16 +56,24 @@ namespace zaltaDor
 
         private void OpenURL_FormClosing(object a,FormClosingEventArgs b)
         {
-            // The file is emptied first so that an empty list still overwrites the old contents.
-            System.IO.File.WriteAllText(Application.StartupPath + "\\.WebURL.txt","");
-            for(int i=0;i<urlListBox.Items.Count;i++)
+            try
             {
-                // The first entry overwrites and later ones append with a CRLF before them, so the
-                // file has no trailing newline.
-                if(i==0)
-                    System.IO.File.WriteAllText(Application.StartupPath + "\\.WebURL.txt",urlListBox.Items[0].ToString());
-                else
-                    System.IO.File.AppendAllText(Application.StartupPath + "\\.WebURL.txt","\r\n"+urlListBox.Items[i].ToString());
+                // The file is emptied first so that an empty list still overwrites the old contents.
+                System.IO.File.WriteAllText(Application.StartupPath + "\\.WebURL.txt","");
+                for(int i=0;i<urlListBox.Items.Count;i++)
+                {
+                    // The first entry overwrites and later ones append with a CRLF before them, so the
+                    // file has no trailing newline.
+                    if(i==0)
+                        System.IO.File.WriteAllText(Application.StartupPath + "\\.WebURL.txt",urlListBox.Items[0].ToString());
+                    else
+                        System.IO.File.AppendAllText(Application.StartupPath + "\\.WebURL.txt","\r\n"+urlListBox.Items[i].ToString());
+                }
+            }
+            catch(Exception e)
+            {
+                // A list file that cannot be written is reported and the dialog still closes.
+                MessageBox.Show(e.Message);
             }
         }
 

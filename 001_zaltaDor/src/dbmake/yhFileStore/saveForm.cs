@@ -30,6 +30,7 @@ namespace dbmake.yhFileStore
         public saveForm()
         {
             this.InitializeComponent();
+            this.ValidateInput(this, EventArgs.Empty);
         }
 
         private void btnCreate_Click(object sender, EventArgs e)
@@ -154,8 +155,13 @@ namespace dbmake.yhFileStore
         private void btnOpenFolder_Click(object sender, EventArgs e)
         {
             string text = txtSavePath.Text;
-            // Opens the parent folder as typed; an empty or missing path makes Process.Start throw
-            // here.
+            // Opens the parent folder as typed; an empty or missing path is refused with a message.
+            if (!Directory.Exists(text))
+            {
+                MessageBox.Show("请先选择文件夹！");
+                return;
+            }
+
             Process.Start(text);
         }
 
@@ -287,12 +293,14 @@ namespace dbmake.yhFileStore
             txtSavePath.Name = "db_mj_save_path";
             txtSavePath.Size = new Size(298, 21);
             txtSavePath.TabIndex = 3;
+            txtSavePath.TextChanged += ValidateInput;
             txtName.BorderStyle = BorderStyle.FixedSingle;
             txtName.Location = new Point(150, 23);
             txtName.Name = "mj_db_name";
             txtName.Size = new Size(298, 21);
             txtName.TabIndex = 1;
             txtName.Text = "未命名";
+            txtName.TextChanged += ValidateInput;
             lblName.AutoSize = true;
             lblName.Location = new Point(64, 26);
             lblName.Name = "lbl_mj_name";
