@@ -235,10 +235,18 @@ namespace zaltaDor
             {
                 var handler = _handlers[method][path];
                 // The response is closed after the handler returns, so a handler must finish
-                // writing before its task completes; a handler that throws leaves the response
-                // unclosed.
-                await handler(request, response).ConfigureAwait(false);
-                response.Close();
+                // writing before its task completes; a handler that throws has its error written
+                // out and its connection dropped.
+                try
+                {
+                    await handler(request, response).ConfigureAwait(false);
+                    response.Close();
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine($"处理请求时出错: {ex.Message}");
+                    response.Abort();
+                }
             }
             else
             {

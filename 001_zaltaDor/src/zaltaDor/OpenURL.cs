@@ -16,6 +16,7 @@ namespace zaltaDor
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.TextBox newUrlTextBox;
         private System.Windows.Forms.Button addButton;
+        private System.Windows.Forms.Button removeButton;
         private System.Windows.Forms.Label newUrlLabel;
         private System.Windows.Forms.Label picUrlLabel;
         private System.Windows.Forms.TextBox picUrlTextBox;
@@ -141,6 +142,7 @@ namespace zaltaDor
 		{
             newUrlTextBox = new System.Windows.Forms.TextBox();
             addButton = new System.Windows.Forms.Button();
+            removeButton = new System.Windows.Forms.Button();
             newUrlLabel = new System.Windows.Forms.Label();
             picUrlLabel = new System.Windows.Forms.Label();
             picUrlTextBox = new System.Windows.Forms.TextBox();
@@ -164,6 +166,15 @@ namespace zaltaDor
             addButton.TabIndex = 1;
             addButton.Text = "添加";
             addButton.Click += new System.EventHandler(addButton_Click);
+            // 
+            // removeButton
+            // 
+            removeButton.Location = new System.Drawing.Point(188, 95);
+            removeButton.Name = "removeButton";
+            removeButton.Size = new System.Drawing.Size(45, 23);
+            removeButton.TabIndex = 3;
+            removeButton.Text = "删除";
+            removeButton.Click += new System.EventHandler(removeLastUrl_Click);
             // 
             // newUrlLabel
             // 
@@ -228,6 +239,7 @@ namespace zaltaDor
             this.Controls.Add(this.picUrlLabel);
             this.Controls.Add(this.newUrlLabel);
             this.Controls.Add(this.addButton);
+            this.Controls.Add(this.removeButton);
             this.Controls.Add(this.newUrlTextBox);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;

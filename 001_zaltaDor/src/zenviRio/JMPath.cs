@@ -35,6 +35,7 @@ namespace zenviRio
             catch (Exception e)
             {
                 MessageBox.Show("JMPath构造：" + e.Message);
+                throw;
             }
         }
 
