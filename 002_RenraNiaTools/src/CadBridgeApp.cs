@@ -108,6 +108,7 @@ namespace RenraNiaTools
 		}
 
 		private void runm(){
+		    try{
 		    //指明要监听的端口
 		    int port = rmport;
 		    //这里是本机的IP地址
@@ -144,6 +145,7 @@ namespace RenraNiaTools
 		        x.Close();
 		    	}catch{}
 		    }
+		    }catch{}
 		}
 		private void SetView(string str){
 			try{
@@ -498,6 +500,7 @@ namespace RenraNiaTools
 		
 		private void run()
         {
+            try{
             //指明要监听的端口
             int port = rport;
             //这里是本机的IP地址
@@ -525,6 +528,7 @@ namespace RenraNiaTools
                 send.Close();
             	}catch{}
             }
+            }catch{}
         }
         public static int GetFirstAvailablePort()
 	    {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -87,6 +88,30 @@ public class CadBridgeAppTests : IDisposable
     {
         string output = Type("yh\nCURSOR 5,5");
         Assert.Equal("(5,5,0),100", Encoding.UTF8.GetString(Ask(Ports(output)[0], null)));
+    }
+
+    // Runs the host program itself, as the CAD program's process, with the cursor service's port taken.
+    [Fact]
+    public void Yh_PortTakenBeforeBind_LeavesTheHostRunning()
+    {
+        CadBridgeApp.BEGIN_PORT = 6001;
+        int port = CadBridgeApp.GetFirstAvailablePort();
+        using (Socket taken = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+        {
+            taken.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+            taken.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, port));
+            Process cad = Process.Start(new ProcessStartInfo("mono", "AcadHost.exe RenraNiaTools.dll")
+                { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+            cad.StandardInput.WriteLine("yh");
+            string seen = "";
+            for (int c; !Regex.IsMatch(seen, @"\d+,\d+") && (c = cad.StandardOutput.Read()) >= 0; ) seen += (char)c;
+            Assert.Contains(port + ",", seen);
+            Thread.Sleep(1000);
+            cad.StandardInput.WriteLine("LIST");
+            cad.StandardInput.Close();
+            Assert.Contains("View center", cad.StandardOutput.ReadToEnd());
+            cad.WaitForExit();
+        }
     }
 
     [Fact]
