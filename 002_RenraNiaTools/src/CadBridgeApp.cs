@@ -35,6 +35,7 @@ namespace RenraNiaTools
 			if(isRun)return;
 			acDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             acEd =  acDoc.Editor;
+            scH = SynchronizationContext.Current;
             acEd.WriteMessage("欢迎使用 PSG 3D ! 示例科技: 000-0000-0000 ");
             
             acEd.PointMonitor += new PointMonitorEventHandler(acEd_PointMonitor);
@@ -133,9 +134,9 @@ namespace RenraNiaTools
 		        int length=x.Receive(b);
 		        string s=Encoding.UTF8.GetString(b, 0, length);
 		        if(s.IndexOf("yh_pline")==0){
-		        	addPline(s);
+		        	scH.Send(delegate{addPline(s);}, null);
 		        }else if(s.IndexOf("yh_ZC")==0){
-		        	SetView(s);
+		        	scH.Send(delegate{SetView(s);}, null);
 		        }else{
 		        	acDoc.SendStringToExecute(s, false, false, false);
 		        }

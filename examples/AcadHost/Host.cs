@@ -5,6 +5,7 @@ namespace AcadHost
     using System.Collections.Generic;
     using System.Globalization;
     using System.Reflection;
+    using System.Threading;
     using Autodesk.AutoCAD.ApplicationServices;
     using Autodesk.AutoCAD.DatabaseServices;
     using Autodesk.AutoCAD.Geometry;
@@ -38,13 +39,15 @@ namespace AcadHost
 
         public Document Document { get; private set; }
 
-        // Takes words from the input queue and runs them as commands until QUIT.
+        // Takes words from the input queue and runs them as commands until QUIT; the calling thread is the main thread meanwhile.
         public void Run()
         {
+            SynchronizationContext old = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Document.Context);
             while (true)
             {
                 Console.Write("\nCommand: ");
-                string word = Document.Input.Take();
+                string word = Document.Take();
                 if (word.Equals("QUIT", StringComparison.OrdinalIgnoreCase)) break;
                 try
                 {
@@ -60,6 +63,7 @@ namespace AcadHost
                 }
             }
             foreach (IExtensionApplication application in applications) application.Terminate();
+            SynchronizationContext.SetSynchronizationContext(old);
         }
 
         private void Execute(string word)
@@ -97,7 +101,7 @@ namespace AcadHost
         private string Read(string message)
         {
             Console.Write(message);
-            return Document.Input.Take();
+            return Document.Take();
         }
 
         private Point3d ReadPoint(string message)
