@@ -157,7 +157,7 @@ namespace RenraNiaTools
 
 
 				using(ViewTableRecord acView = ed.GetCurrentView()){
-					System.Windows.Forms.MessageBox.Show(acView.CenterPoint.X.ToString()+","+acView.CenterPoint.Y.ToString()+","+acView.Height.ToString());
+					ed.WriteMessage(acView.CenterPoint.X.ToString()+","+acView.CenterPoint.Y.ToString()+","+acView.Height.ToString());
 					acView.CenterPoint = new Autodesk.AutoCAD.Geometry.Point2d(Convert.ToDouble(textArray[1]),Convert.ToDouble(textArray[2]));
 					acView.Height=Convert.ToDouble(textArray[3]);
 					ed.SetCurrentView(acView);

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using AcadHost;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -136,6 +137,34 @@ public class CadBridgeAppTests : IDisposable
             Console.SetOut(old);
         }
         Assert.Equal(new[] { "Polyline (0,0)(10,0)(10,10)", "Polyline (1,1)(2,2)" }, Drawing());
+    }
+
+    // While yhpl holds the drawing and waits for its selection, the main thread runs what the messages ask for, with no dialog.
+    [Fact]
+    public void MessageService_DrawsAndSetsViewOnTheMainThreadDuringACommand()
+    {
+        int messagePort = Ports(Type("yh"))[1];
+        TextWriter old = Console.Out;
+        Console.SetOut(TextWriter.Null);
+        Thread loop = new Thread(host.Run) { IsBackground = true };
+        loop.Start();
+        try
+        {
+            host.Document.SendStringToExecute("yhpl\n\n", false, false, false);
+            Thread.Sleep(500);
+            Assert.True(Task.Run(() => Ask(messagePort, "yh_pline 0,0 1,1")).Wait(5000));
+            Assert.True(Task.Run(() => Ask(messagePort, "yh_ZC,100,200,50")).Wait(5000));
+            host.Document.SendStringToExecute("ALL\nALL\n", false, false, false);
+        }
+        finally
+        {
+            host.Document.Input.Add("QUIT");
+            loop.Join(10000);
+            Console.SetOut(old);
+        }
+        Assert.Equal(new[] { "Polyline (0,0)(1,1)" }, Drawing());
+        ViewTableRecord view = host.Document.Editor.GetCurrentView();
+        Assert.Equal("(100,200) 50", view.CenterPoint + " " + view.Height);
     }
 
     [Fact]
