@@ -689,17 +689,17 @@ namespace RenraNiaTools
                                             xgpl.SetPointAt(a, p2);
                                             int jl3num=0;
                                             double jl3=999999;
-                                            for (int b =0; b < pl.NumberOfVertices; b++)
+                                            for (int b =0; b < (pl.Closed ? pl.NumberOfVertices : pl.NumberOfVertices-1); b++)
                                     		{
                                     			Polyline duan = new Polyline();
                                     			if(b==pl.NumberOfVertices-1){
                                     				duan.AddVertexAt(0, pl.GetPoint2dAt(b), pl.GetBulgeAt(b), pl.GetStartWidthAt(b), pl.GetEndWidthAt(b));
-                                    				duan.AddVertexAt(0, pl.GetPoint2dAt(0), pl.GetBulgeAt(0), pl.GetStartWidthAt(0), pl.GetEndWidthAt(0));
+                                    				duan.AddVertexAt(1, pl.GetPoint2dAt(0), pl.GetBulgeAt(0), pl.GetStartWidthAt(0), pl.GetEndWidthAt(0));
                                     			}else{
                                     				duan.AddVertexAt(0, pl.GetPoint2dAt(b), pl.GetBulgeAt(b), pl.GetStartWidthAt(b), pl.GetEndWidthAt(b));
-                                    				duan.AddVertexAt(0, pl.GetPoint2dAt(b+1), pl.GetBulgeAt(b+1), pl.GetStartWidthAt(b+1), pl.GetEndWidthAt(b+1));
+                                    				duan.AddVertexAt(1, pl.GetPoint2dAt(b+1), pl.GetBulgeAt(b+1), pl.GetStartWidthAt(b+1), pl.GetEndWidthAt(b+1));
                                     			}
-                                    			Point3d pt2=duan.GetClosestPointTo(new Point3d(p2.X,p2.Y,0),true);
+                                    			Point3d pt2=duan.GetClosestPointTo(new Point3d(p2.X,p2.Y,0),false);
                                     			double jl1 = p2.GetDistanceTo(new Point2d(pt2.X,pt2.Y));
                                     			if(jl1<jl3){
                                     				jl3num=b;

@@ -204,6 +204,13 @@ public class CadBridgeAppTests : IDisposable
     }
 
     [Fact]
+    public void Yhpl_InsertsSnappedPointInTheSegmentItLiesOn()
+    {
+        Type("PLINE 0,0 10,0 10,10 20,10 20,0 30,0 \nPLINE 25,0.05 26,5 \nyhpl\n\n4\n5");
+        Assert.Equal("Polyline (0,0)(10,0)(10,10)(20,10)(20,0)(25,0)(30,0)", Drawing()[0]);
+    }
+
+    [Fact]
     public void GetPL_ExportsLBZOfEveryPolylineVertexWithCentralMeridian()
     {
         Type("PLINE 500000,3000000 520000,3010000 C");
