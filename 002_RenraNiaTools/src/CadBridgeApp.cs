@@ -64,6 +64,7 @@ namespace RenraNiaTools
 				int cs=0;
 				int zb=0;
 				string d="";
+				Document acDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
 				Editor ed = acDoc.Editor;
 				Database db = HostApplicationServices.WorkingDatabase;
 				using (acDoc.LockDocument())
@@ -266,6 +267,8 @@ namespace RenraNiaTools
         [CommandMethod("getl")]
 		public void getPL(){
 			try{
+			Document acDoc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
+			Editor acEd = acDoc.Editor;
 			decimal l0=Convert.ToDecimal(acDoc.Editor.GetString("").StringResult);
 			acEd.WriteMessage("");	
 			decimal hd=Convert.ToDecimal(acDoc.Editor.GetString("输入放置平面高度").StringResult);

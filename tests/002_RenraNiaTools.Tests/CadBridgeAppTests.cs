@@ -175,6 +175,14 @@ public class CadBridgeAppTests : IDisposable
     }
 
     [Fact]
+    public void DxlAndGetl_WorkBeforeYh()
+    {
+        Type("XLINE 0,0 1,1\nPLINE 0,0 10,0 \ndxl\ngetl\n111\n2\nALL");
+        Assert.Equal(new[] { "Polyline (0,0)(10,0)" }, Drawing());
+        Assert.Equal("0,0,2,0,1,255,255,255\r\n10,0,2,1,1,255,255,255\r\n", File.ReadAllText(Path.Combine(folder, "1.txt")));
+    }
+
+    [Fact]
     public void Getl_ClosedPolylineRepeatsFirstVertexInLayerColourWhenByLayer()
     {
         Type("PLINE 0,0 10,0 10,10 C\nyh\ngetl\n111\n7.5\nALL");
