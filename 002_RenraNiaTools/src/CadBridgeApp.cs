@@ -25,7 +25,7 @@ namespace RenraNiaTools
 		
 		private SynchronizationContext scH = null;
 		private bool isRun = false;
-		private string es;
+		private string es="";
 
 		
 		[CommandMethod("yh")]
@@ -143,9 +143,9 @@ namespace RenraNiaTools
 		        }
 		        Autodesk.AutoCAD.ApplicationServices.Core.Application.UpdateScreen();
 		        if(s.IndexOf("exit")<0){ActiveCAD();ActiveCADDWG();}
-		        x.Send(b);
+		        x.Send(b, length, SocketFlags.None);
 		        x.Close();
-		    	}catch{}
+		    	}catch{if(x!=null)x.Close();}
 		    }
 		    }catch{}
 		}

@@ -126,8 +126,7 @@ public class CadBridgeAppTests : IDisposable
         try
         {
             byte[] reply = Ask(messagePort, "yh_pline 0,0 10,0 10,10");
-            Assert.Equal(4096, reply.Length);
-            Assert.StartsWith("yh_pline 0,0 10,0 10,10\0", Encoding.UTF8.GetString(reply));
+            Assert.Equal("yh_pline 0,0 10,0 10,10", Encoding.UTF8.GetString(reply));
             Ask(messagePort, "PLINE 1,1 2,2 \n");
         }
         finally
