@@ -707,9 +707,9 @@ namespace zenviRio
 
                     var bytes = new byte[StreamReader.Length];
                     StreamReader.Read(bytes, 0, (int)StreamReader.Length);
-                    ns.Write(bytes, 0, (int)StreamReader.Length);
-
                     StreamReader.Close();
+                    ns.Write(bytes, 0, bytes.Length);
+
 
                 }
 
@@ -926,9 +926,9 @@ namespace zenviRio
 
                     var bytes = new byte[StreamReader.Length];
                     StreamReader.Read(bytes, 0, (int)StreamReader.Length);
-                    ns.Write(bytes, 0, (int)StreamReader.Length);
-
                     StreamReader.Close();
+                    ns.Write(bytes, 0, bytes.Length);
+
 
                 }
                 return true;

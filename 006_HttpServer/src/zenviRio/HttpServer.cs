@@ -26,7 +26,9 @@ namespace zenviRio
                 while (true)
                 {
                     TcpClient client = listener.AcceptTcpClient();
-                    new Thread(new ClientHandler(client, this).Run) { IsBackground = true }.Start();
+                    ClientHandler handler = new ClientHandler(client, this);
+                    // A client that goes away mid-answer ends its own connection, not the process.
+                    new Thread(() => { try { handler.Run(); } catch (System.IO.IOException) { client.Close(); } }) { IsBackground = true }.Start();
                 }
             }
             catch (SocketException)
