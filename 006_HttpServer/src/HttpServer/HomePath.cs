@@ -63,7 +63,6 @@ namespace HttpServer
                 // The byte value 0 to 255 modulo the 64 characters selects each one equally often.
                 // For example, 100 gives 36, which selects 'K'.
                 int idmod = (byte)b[i] % temp.Length;
-                idmod = idmod < 0 ? (0 - idmod) : idmod;
                 v[i] = temp[idmod];
             }
             return new string(v);
